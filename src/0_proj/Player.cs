@@ -2,6 +2,19 @@ using UnityEngine;
 
 [System.Serializable]
 public class Player  {
+	public Player() {
+	}
+
+	public Player(Player player) {
+		foreach (System.Reflection.FieldInfo f in typeof(Player).GetFields()) {
+			f.SetValue(this, f.GetValue(player));
+		}
+	}
+
+	public object Clone() {
+		return MemberwiseClone();
+	}
+
 	public static Player Get(string str) {
 			string[] lines = str.Split(","[0]);
 			if (lines.Length != 28) {
@@ -80,4 +93,6 @@ public class Player  {
 	public int Practice;
 	public int Group;
 	public int Book;
+	public int Substitution;
+	public string Memo;
 }

@@ -16,7 +16,7 @@ public class ComfirmWindow : MonoBehaviour {
 	public ComfirmWindow () {
 	}
 
-	public void setConfirmInformation (Transform root, string title, string message, string leftBtnName, string rightBtnName, UnityAction leftCallback, UnityAction rightCallback) {
+	public void setConfirmInformation (Transform root, string title, string message, string leftBtnName, string rightBtnName, UnityAction leftCallback = null, UnityAction rightCallback = null) {
 		Instantiate (gameObject, root);
 		_title = title;
 		_message = message;

@@ -317,7 +317,7 @@ public class Facility : MonoBehaviour
 
     private void saveProTeamData()
     {
-        SaveData.SetClass<Team>("proteam", Main._proTeam);
+        SaveData.SetClass<ProTeam>("proTeam", Main._proTeam);
         SaveData.Save();
     }
 

@@ -1,0 +1,174 @@
+// The stand-in for Unity's scene files: builds a scene from its root component by filling
+// every null serialized field by one rule (see ../shared/DESIGN.md, "The start").
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public class SceneBuilder
+{
+	/// <summary>Types that the code Instantiates: kept inactive, out of the scene.</summary>
+	static readonly HashSet<string> prefabTypes = new HashSet<string> {
+		"ComfirmWindow", "MessageWindow", "EventWindow", "ConsumeItem", "ItemPlayer", "GameOrderBtn",
+		"SetInformation", "ItemManager", "GrowStatus", "GrowStatusDetail", "GroupPlayer", "ScoutPlayerPnl",
+	};
+
+	/// <summary>Components that sit on a panel of the scene, shown and hidden with it.</summary>
+	static readonly Dictionary<string, string> panels = new Dictionary<string, string> {
+		{ "Section", "practicePnl" }, { "ScrollView", "teamPnl" }, { "Order", "orderPnl" }, { "Versus", "versusPnl" },
+		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" },
+	};
+
+	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
+	static readonly HashSet<string> shownAtStart = new HashSet<string> {
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl",
+	};
+
+	/// <summary>Components whose own object starts hidden.</summary>
+	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting" };
+
+	/// <summary>Objects the code finds or compares by name: field name -> object name.</summary>
+	static readonly Dictionary<string, string> objectNames = new Dictionary<string, string> {
+		{ "ball", "throwBall" },
+	};
+
+	/// <summary>Array fields whose length the code relies on; others get DefaultCount elements.</summary>
+	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
+	};
+	const int DefaultCount = 10;
+
+	public static string DataFolder = Path.Combine(AppContext.BaseDirectory, "Assets", "Data");
+
+	readonly Dictionary<Type, Component> singles = new Dictionary<Type, Component>();
+	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
+	readonly List<GameObject> sceneObjects = new List<GameObject>();
+	GameObject building, prefabRoot;
+
+	public static void Register()
+	{
+		SceneManager.Register("Main", () => new SceneBuilder().Build(typeof(Main)));
+		SceneManager.Register("Game", () => new SceneBuilder().Build(typeof(Game), typeof(GameAnimation)));
+		SceneManager.Register("loading", () => new SceneBuilder().Build(typeof(Loading)));
+	}
+
+	public void Build(params Type[] roots)
+	{
+		building = new GameObject("building");
+		building.SetActive(false);
+		prefabRoot = new GameObject("prefabs");
+		prefabRoot.SetActive(false);
+		foreach (Type t in roots) Single(t);
+		foreach (GameObject go in sceneObjects) go.transform.SetParent(null, false);
+		Object.Destroy(building);
+	}
+
+	static bool IsGameType(Type t) { return t.Assembly == typeof(Main).Assembly; }
+
+	Component Single(Type t)
+	{
+		if (singles.TryGetValue(t, out Component found)) return found;
+		GameObject go;
+		if (prefabTypes.Contains(t.Name)) {
+			go = new GameObject(t.Name);
+			go.transform.SetParent(prefabRoot.transform, false);
+			Engine.prefabs.Add(go);
+		} else if (panels.TryGetValue(t.Name, out string panel)) {
+			go = Named(panel);
+		} else {
+			go = SceneObject(t.Name, !hiddenTypes.Contains(t.Name));
+		}
+		Component c = go.AddComponent(t);
+		singles[t] = c;
+		Fill(c);
+		return c;
+	}
+
+	GameObject SceneObject(string name, bool active)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(active);
+		go.transform.SetParent(building.transform, false);
+		sceneObjects.Add(go);
+		return go;
+	}
+
+	GameObject Named(string field)
+	{
+		if (named.TryGetValue(field, out GameObject go)) return go;
+		go = SceneObject(objectNames.TryGetValue(field, out string name) ? name : field, shownAtStart.Contains(field));
+		if (field.EndsWith("Txt")) go.AddComponent<Text>().text = field;
+		named[field] = go;
+		return go;
+	}
+
+	void Fill(Component c)
+	{
+		for (Type t = c.GetType(); t != null && IsGameType(t); t = t.BaseType) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+				if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				object current = f.GetValue(c);
+				if (current is Object o ? o != null : current != null) continue;
+				object value = Value(f.FieldType, f.Name, c);
+				if (value != null) f.SetValue(c, value);
+			}
+		}
+	}
+
+	object Value(Type t, string field, Component owner)
+	{
+		if (t.IsArray) {
+			Type e = t.GetElementType();
+			if (!typeof(Object).IsAssignableFrom(e)) return null;
+			Array array = Array.CreateInstance(e, counts.TryGetValue(field, out int n) ? n : DefaultCount);
+			for (int i = 0; i < array.Length; i++) array.SetValue(Element(e, field + i, owner), i);
+			return array;
+		}
+		if (t == typeof(GameObject)) return Named(field);
+		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
+		if (typeof(Component).IsAssignableFrom(t)) return IsGameType(t) ? Single(t) : Child(t, field, owner);
+		if (typeof(Object).IsAssignableFrom(t)) return Blank(t, field);
+		return null;
+	}
+
+	object Element(Type e, string name, Component owner)
+	{
+		if (e == typeof(GameObject)) return Named(name);
+		if (typeof(Component).IsAssignableFrom(e)) {
+			Component c = Child(e, name, owner);
+			if (IsGameType(e)) Fill(c);
+			return c;
+		}
+		return Value(e, name, owner);
+	}
+
+	static Component Child(Type t, string field, Component owner)
+	{
+		GameObject go = new GameObject(field);
+		go.transform.SetParent(owner.transform, false);
+		return t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+	}
+
+	static Object Blank(Type t, string field)
+	{
+		Object o = (Object)Activator.CreateInstance(t, true);
+		o.name = field;
+		return o;
+	}
+
+	static readonly Dictionary<Type, object> assets = new Dictionary<Type, object>();
+
+	/// <summary>Master data: src/Assets/Data/&lt;Type&gt;.json, read as Unity reads the asset.</summary>
+	static object Asset(Type t)
+	{
+		string path = Path.Combine(DataFolder, t.Name + ".json");
+		object asset = File.Exists(path) ? JsonUtility.FromJson(File.ReadAllText(path), t) : Activator.CreateInstance(t, true);
+		((Object)asset).name = t.Name;
+		return asset;
+	}
+}

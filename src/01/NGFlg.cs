@@ -1,0 +1,4 @@
+// Main._NG の値
+public static class NGFlg {
+	public const uint NG = 1;
+}

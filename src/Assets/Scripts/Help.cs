@@ -1,0 +1,6 @@
+using System;
+
+// ヘルプ（HelpDataTable の1件）。中身を読むコードはない
+[Serializable]
+public class Help {
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Runs the game in this process as the host does: a fresh data folder, the server stand-in on a
+// free port, the statics of the game and the engine set back to their start between runs.
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<ServerFixture> { }
+
+public class ServerFixture : IDisposable
+{
+	public readonly string Url;
+	readonly Process server;
+
+	public ServerFixture()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		string dll = Path.Combine(AppContext.BaseDirectory, "GameServer.dll");
+		server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port) { RedirectStandardOutput = true, UseShellExecute = false });
+		server.StandardOutput.ReadLine();
+		Url = "http://127.0.0.1:" + port;
+	}
+
+	public void Dispose()
+	{
+		server.Kill();
+		server.WaitForExit();
+	}
+}
+
+public static class TestGame
+{
+	/// <summary>A new empty data folder, as on a fresh install.</summary>
+	public static string NewDataFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "koshien-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("KOSHIEN_DATA", dir);
+		PlayerPrefs.Reload();
+		typeof(SaveData).GetField("saveDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		return dir;
+	}
+
+	/// <summary>Quits the app: every static of the game and the engine back to its start, the saved files kept.</summary>
+	public static void Quit()
+	{
+		foreach (Assembly a in new[] { typeof(Main).Assembly, typeof(Engine).Assembly }) {
+			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null && !t.IsEnum))
+				t.TypeInitializer.Invoke(null, null);
+		}
+		PlayerPrefs.Reload();
+	}
+
+	/// <summary>Starts the game (the "Main" scene) as the host does; server null runs it with no network.</summary>
+	public static Shell Start(string server)
+	{
+		Quit();
+		Environment.SetEnvironmentVariable("KOSHIEN_SERVER", server);
+		UnityEngine.Debug.writer = null;
+		SceneBuilder.Register();
+		SceneManager.LoadScene("Main");
+		Shell.Settle();
+		return new Shell(TextWriter.Null);
+	}
+
+	/// <summary>Runs the typed lines and returns the screen after the last one.</summary>
+	public static string Run(this Shell shell, params string[] lines)
+	{
+		string screen = Shell.Screen();
+		foreach (string line in lines) screen = shell.Run(line);
+		return screen;
+	}
+}
