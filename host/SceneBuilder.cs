@@ -25,6 +25,11 @@ public class SceneBuilder
 		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" },
 	};
 
+	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
+	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
+		{ "infoContens", "infoPnl" },
+	};
+
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
 		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl",
@@ -131,7 +136,10 @@ public class SceneBuilder
 		}
 		if (t == typeof(GameObject)) return Named(field);
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
-		if (typeof(Component).IsAssignableFrom(t)) return IsGameType(t) ? Single(t) : Child(t, field, owner);
+		if (typeof(Component).IsAssignableFrom(t)) {
+			if (IsGameType(t)) return Single(t);
+			return Child(t, field, placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform);
+		}
 		if (typeof(Object).IsAssignableFrom(t)) return Blank(t, field);
 		return null;
 	}
@@ -140,17 +148,17 @@ public class SceneBuilder
 	{
 		if (e == typeof(GameObject)) return Named(name);
 		if (typeof(Component).IsAssignableFrom(e)) {
-			Component c = Child(e, name, owner);
+			Component c = Child(e, name, owner.transform);
 			if (IsGameType(e)) Fill(c);
 			return c;
 		}
 		return Value(e, name, owner);
 	}
 
-	static Component Child(Type t, string field, Component owner)
+	static Component Child(Type t, string field, Transform parent)
 	{
 		GameObject go = new GameObject(field);
-		go.transform.SetParent(owner.transform, false);
+		go.transform.SetParent(parent, false);
 		return t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
 	}
 

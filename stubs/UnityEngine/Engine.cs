@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static readonly HashSet<Component> awoken = new HashSet<Component>();
 		static readonly HashSet<Component> started = new HashSet<Component>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
 		/// <summary>Frame hooks of other stand-ins (DOTween); each returns true while it has finite work pending.</summary>
 		public static readonly List<Func<bool>> updaters = new List<Func<bool>>();
@@ -58,12 +58,12 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
-			if (methods.TryGetValue(key, out MethodInfo found)) return found;
+			if (!methods.TryGetValue(type, out Dictionary<string, MethodInfo> byName)) methods[type] = byName = new Dictionary<string, MethodInfo>();
+			if (byName.TryGetValue(name, out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 0);
-			methods[key] = found;
+			byName[name] = found;
 			return found;
 		}
 
@@ -121,7 +121,8 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime;
 			Time.time += FrameTime;
 			Time.unscaledTime += FrameTime;
-			List<Component> live = AllComponents().Where(c => c is MonoBehaviour b && b.enabled && c.gameObject.activeInHierarchy).ToList();
+			List<Component> live = new List<Component>();
+			foreach (GameObject root in roots.ToList()) Live(root, live);
 			foreach (Component c in live)
 				if (started.Add(c)) Call(c, "Start");
 			foreach (Component c in live) Call(c, "FixedUpdate");
@@ -146,6 +147,14 @@ namespace UnityEngine
 				doomed.Remove(d);
 				DestroyNow(d.Key);
 			}
+		}
+
+		static void Live(GameObject go, List<Component> live)
+		{
+			if (!go.activeSelfFlag || go.destroyed) return;
+			foreach (Component c in go.components)
+				if (c is MonoBehaviour b && b.enabled) live.Add(c);
+			foreach (Transform child in go.transform.children) Live(child.gameObject, live);
 		}
 
 		internal static void Destroy(Object obj, float t)

@@ -73,6 +73,14 @@ public static class TestGame
 		return new Shell(TextWriter.Null);
 	}
 
+	/// <summary>Taps a window's tap_Message until no window of that type is left (at most 100 taps).</summary>
+	public static string TapThrough(this Shell shell, string window)
+	{
+		for (int i = 0; i < 100 && Engine.AllComponents().Any(c => c.GetType().Name == window && c.gameObject.activeInHierarchy); i++)
+			shell.Run(window + ".tap_Message");
+		return Shell.Screen();
+	}
+
 	/// <summary>Runs the typed lines and returns the screen after the last one.</summary>
 	public static string Run(this Shell shell, params string[] lines)
 	{
