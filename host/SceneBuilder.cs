@@ -27,7 +27,7 @@ public class SceneBuilder
 
 	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
 	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
-		{ "infoContens", "infoPnl" },
+		{ "infoContens", "infoPnl" }, { "mainInfoTxt", "cutinPnl" }, { "subInfoTxt", "cutinPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -134,7 +134,7 @@ public class SceneBuilder
 			for (int i = 0; i < array.Length; i++) array.SetValue(Element(e, field + i, owner), i);
 			return array;
 		}
-		if (t == typeof(GameObject)) return Named(field);
+		if (t == typeof(GameObject)) return InPrefab(owner) ? Child(typeof(Transform), field, owner.transform).gameObject : Named(field);
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
 		if (typeof(Component).IsAssignableFrom(t)) {
 			if (IsGameType(t)) return Single(t);
@@ -146,7 +146,7 @@ public class SceneBuilder
 
 	object Element(Type e, string name, Component owner)
 	{
-		if (e == typeof(GameObject)) return Named(name);
+		if (e == typeof(GameObject)) return Value(e, name, owner);
 		if (typeof(Component).IsAssignableFrom(e)) {
 			Component c = Child(e, name, owner.transform);
 			if (IsGameType(e)) Fill(c);
@@ -154,6 +154,9 @@ public class SceneBuilder
 		}
 		return Value(e, name, owner);
 	}
+
+	/// <summary>A prefab's own objects are inside it, copied with it.</summary>
+	bool InPrefab(Component c) { return c.transform.root == prefabRoot.transform; }
 
 	static Component Child(Type t, string field, Transform parent)
 	{
