@@ -16,7 +16,7 @@ public class SceneBuilder
 	/// <summary>Types that the code Instantiates: kept inactive, out of the scene.</summary>
 	static readonly HashSet<string> prefabTypes = new HashSet<string> {
 		"ComfirmWindow", "MessageWindow", "EventWindow", "ConsumeItem", "ItemPlayer", "GameOrderBtn",
-		"SetInformation", "ItemManager", "GrowStatus", "GrowStatusDetail", "GroupPlayer", "ScoutPlayerPnl",
+		"SetInformation", "ItemManager", "GrowStatus", "GrowStatusDetail", "GroupPlayer", "ScoutPlayerPnl", "MemberPnl", "MemberStatusPnl",
 	};
 
 	/// <summary>Components that sit on a panel of the scene, shown and hidden with it.</summary>
@@ -25,26 +25,42 @@ public class SceneBuilder
 		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" },
 	};
 
-	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
+	/// <summary>Containers (and array elements) that sit inside a panel or object: field name -> its field name.</summary>
 	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
-		{ "infoContens", "infoPnl" },
+		{ "infoContens", "infoPnl" }, { "statusView", "teamPnl" }, { "statusContents", "statusView" }, { "memberStatusPnl", "statusContents" },
+		{ "pitcherPnl", "orderPnl" }, { "batterPnl", "orderPnl" }, { "detailSpeed", "pitcherPnl" }, { "detailControl", "pitcherPnl" },
+		{ "detailBreaking", "pitcherPnl" }, { "detailContact", "batterPnl" }, { "detailPower", "batterPnl" }, { "detailRun", "batterPnl" },
+		{ "detailThrowing", "batterPnl" }, { "detailDefense", "batterPnl" }, { "detailCoop", "batterPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
-		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl",
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents",
 	};
 
 	/// <summary>Components whose own object starts hidden.</summary>
 	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting" };
 
-	/// <summary>Objects the code finds or compares by name: field name -> object name.</summary>
+	/// <summary>Objects the code finds or compares by name: field name -> object name (array element i: name + (i + 1)).</summary>
 	static readonly Dictionary<string, string> objectNames = new Dictionary<string, string> {
-		{ "ball", "throwBall" },
+		{ "ball", "throwBall" }, { "nameParent", "Seq" },
+	};
+
+	/// <summary>Array elements that sit in the same-numbered element of another array (or a plain object so named): field -> holder.</summary>
+	static readonly Dictionary<string, string> heldIn = new Dictionary<string, string> {
+		{ "memberName", "namePlate" }, { "memberYear", "namePlate" }, { "memberPos", "posPlate" },
+	};
+
+	/// <summary>Elements that are drag-and-drop plates (DragObject, DropTarget) with the tag the code compares: field -> tag.</summary>
+	static readonly Dictionary<string, string> plates = new Dictionary<string, string> {
+		{ "namePlate", "Name" }, { "posPlate", "Position" },
 	};
 
 	/// <summary>Array fields whose length the code relies on; others get DefaultCount elements.</summary>
 	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
+		{ "memberPnl", 27 }, { "memberStatusPnl", 27 }, { "detailStatusTxt", 11 },
+		{ "nameParent", 27 }, { "namePlate", 27 }, { "memberName", 27 }, { "memberYear", 27 }, { "dlTxt", 27 },
+		{ "memberPos", 27 }, { "pitcherPos", 27 }, { "catcherPos", 27 }, { "infieldPos", 27 }, { "outfieldPos", 27 },
 	};
 	const int DefaultCount = 10;
 
@@ -52,6 +68,7 @@ public class SceneBuilder
 
 	readonly Dictionary<Type, Component> singles = new Dictionary<Type, Component>();
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
+	readonly Dictionary<string, GameObject> holders = new Dictionary<string, GameObject>();
 	readonly List<GameObject> sceneObjects = new List<GameObject>();
 	GameObject building, prefabRoot;
 
@@ -106,7 +123,13 @@ public class SceneBuilder
 	GameObject Named(string field)
 	{
 		if (named.TryGetValue(field, out GameObject go)) return go;
-		go = SceneObject(objectNames.TryGetValue(field, out string name) ? name : field, shownAtStart.Contains(field));
+		string name = objectNames.TryGetValue(field, out string objectName) ? objectName : field;
+		if (placedIn.TryGetValue(field, out string panel)) {
+			go = Child(typeof(Transform), name, Named(panel).transform).gameObject;
+			go.SetActive(shownAtStart.Contains(field));
+		} else {
+			go = SceneObject(name, shownAtStart.Contains(field));
+		}
 		if (field.EndsWith("Txt")) go.AddComponent<Text>().text = field;
 		named[field] = go;
 		return go;
@@ -131,7 +154,7 @@ public class SceneBuilder
 			Type e = t.GetElementType();
 			if (!typeof(Object).IsAssignableFrom(e)) return null;
 			Array array = Array.CreateInstance(e, counts.TryGetValue(field, out int n) ? n : DefaultCount);
-			for (int i = 0; i < array.Length; i++) array.SetValue(Element(e, field + i, owner), i);
+			for (int i = 0; i < array.Length; i++) array.SetValue(Element(e, field, i, owner), i);
 			return array;
 		}
 		if (t == typeof(GameObject)) return Named(field);
@@ -144,15 +167,37 @@ public class SceneBuilder
 		return null;
 	}
 
-	object Element(Type e, string name, Component owner)
+	object Element(Type e, string field, int i, Component owner)
 	{
+		string name = objectNames.TryGetValue(field, out string prefix) ? prefix + (i + 1) : field + i;
 		if (e == typeof(GameObject)) return Named(name);
 		if (typeof(Component).IsAssignableFrom(e)) {
-			Component c = Child(e, name, owner.transform);
+			Transform parent = placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform;
+			Component c = Child(e, name, heldIn.TryGetValue(field, out string holder) ? Holder(holder, i, owner) : parent);
 			if (IsGameType(e)) Fill(c);
+			if (plates.ContainsKey(field)) Plate(c.gameObject, field, i);
 			return c;
 		}
 		return Value(e, name, owner);
+	}
+
+	/// <summary>The i-th element of the holder field (made as a plain object if no field made it).</summary>
+	Transform Holder(string field, int i, Component owner)
+	{
+		if (!holders.TryGetValue(field + i, out GameObject go)) Plate(go = Child(typeof(Transform), field + i, owner.transform).gameObject, field, i);
+		return go.transform;
+	}
+
+	/// <summary>A drag-and-drop plate: DragObject and DropTarget sharing the plate's CanvasGroup, tagged for DropTarget.</summary>
+	void Plate(GameObject go, string field, int i)
+	{
+		holders[field + i] = go;
+		if (!plates.TryGetValue(field, out string tag)) return;
+		go.tag = tag;
+		DragObject drag = go.AddComponent<DragObject>();
+		DropTarget drop = go.AddComponent<DropTarget>();
+		drag.canvasGroup = drop.canvasGroup = go.GetComponent<CanvasGroup>();
+		Fill(drop);
 	}
 
 	static Component Child(Type t, string field, Transform parent)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -55,8 +56,17 @@ public static class TestGame
 	public static void Quit()
 	{
 		foreach (Assembly a in new[] { typeof(Main).Assembly, typeof(Engine).Assembly }) {
-			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null && !t.IsEnum))
-				t.TypeInitializer.Invoke(null, null);
+			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsEnum)) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly && !f.IsLiteral))
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t.TypeInitializer == null) continue;
+				// ConstructorInfo.Invoke does not run an initializer twice; a call from IL does.
+				DynamicMethod init = new DynamicMethod("init", null, null, t, true);
+				ILGenerator il = init.GetILGenerator();
+				il.Emit(OpCodes.Call, t.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				init.Invoke(null, null);
+			}
 		}
 		PlayerPrefs.Reload();
 	}
