@@ -27,7 +27,8 @@ public class SceneBuilder
 
 	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
 	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
-		{ "infoContens", "infoPnl" },
+		{ "infoContens", "infoPnl" }, { "infoDetailTitleTxt", "infoDetailPnl" }, { "infoDetailDateTxt", "infoDetailPnl" },
+		{ "infoMessageTxt", "infoDetailPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -43,6 +44,11 @@ public class SceneBuilder
 		{ "ball", "throwBall" },
 	};
 
+	/// <summary>Fields of different objects that hold one and the same component: field name -> the field it shares.</summary>
+	static readonly Dictionary<string, string> sameAs = new Dictionary<string, string> {
+		{ "infoTeamNameTxt", "schoolNameTxt" },
+	};
+
 	/// <summary>Array fields whose length the code relies on; others get DefaultCount elements.</summary>
 	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
 	};
@@ -52,6 +58,7 @@ public class SceneBuilder
 
 	readonly Dictionary<Type, Component> singles = new Dictionary<Type, Component>();
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
+	readonly Dictionary<string, Component> shared = new Dictionary<string, Component>();
 	readonly List<GameObject> sceneObjects = new List<GameObject>();
 	GameObject building, prefabRoot;
 
@@ -138,7 +145,11 @@ public class SceneBuilder
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
 		if (typeof(Component).IsAssignableFrom(t)) {
 			if (IsGameType(t)) return Single(t);
-			return Child(t, field, placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform);
+			string key = sameAs.TryGetValue(field, out string other) ? other : field;
+			if (shared.TryGetValue(key, out Component made)) return made;
+			Component child = Child(t, field, placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform);
+			if (sameAs.ContainsValue(key)) shared[key] = child;
+			return child;
 		}
 		if (typeof(Object).IsAssignableFrom(t)) return Blank(t, field);
 		return null;

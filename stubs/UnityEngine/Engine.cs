@@ -323,6 +323,9 @@ namespace UnityEngine
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+			// a UnityEvent's listeners added by code are not serialized: the copy's event starts empty
+			if (value is Events.UnityEvent || value != null && value.GetType().BaseType is Type b && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))
+				return Activator.CreateInstance(value.GetType());
 			if (value is Array array) {
 				Array copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -54,9 +56,20 @@ public static class TestGame
 	/// <summary>Quits the app: every static of the game and the engine back to its start, the saved files kept.</summary>
 	public static void Quit()
 	{
-		foreach (Assembly a in new[] { typeof(Main).Assembly, typeof(Engine).Assembly }) {
-			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null && !t.IsEnum))
-				t.TypeInitializer.Invoke(null, null);
+		// every static back to its default, then each class constructor run again (reflection's Invoke on a
+		// type initializer does nothing once the type is initialised, so it is called from IL);
+		// the types and the closed generic bases they use (SingletonMonoBehaviour<AudioManager>)
+		List<Type> types = new[] { typeof(Main).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()
+			.SelectMany(t => new[] { t, t.BaseType }).Where(t => t != null && t.Assembly == a && !t.ContainsGenericParameters && !t.IsEnum)).Distinct().ToList();
+		foreach (Type t in types)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		foreach (Type t in types.Where(t => t.TypeInitializer != null)) {
+			DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
 		}
 		PlayerPrefs.Reload();
 	}

@@ -960,7 +960,7 @@ public class Main : MonoBehaviour
                 }
                 _dia.Value += receiveDia.Value * 50;
                 _itemData.Dia = (int)_dia.Value;
-                saveData();
+                savePointData();
             }
             _proTeam.LoginTotalCount += (int)_totalServerLogin.Value;
             _totalServerLogin.Value = 0;
