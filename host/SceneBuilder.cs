@@ -31,6 +31,8 @@ public class SceneBuilder
 		{ "pitcherPnl", "orderPnl" }, { "batterPnl", "orderPnl" }, { "detailSpeed", "pitcherPnl" }, { "detailControl", "pitcherPnl" },
 		{ "detailBreaking", "pitcherPnl" }, { "detailContact", "batterPnl" }, { "detailPower", "batterPnl" }, { "detailRun", "batterPnl" },
 		{ "detailThrowing", "batterPnl" }, { "detailDefense", "batterPnl" }, { "detailCoop", "batterPnl" },
+		{ "infoDetailTitleTxt", "infoDetailPnl" }, { "infoDetailDateTxt", "infoDetailPnl" },
+		{ "infoMessageTxt", "infoDetailPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -56,6 +58,11 @@ public class SceneBuilder
 		{ "namePlate", "Name" }, { "posPlate", "Position" },
 	};
 
+	/// <summary>Fields of different objects that hold one and the same component: field name -> the field it shares.</summary>
+	static readonly Dictionary<string, string> sameAs = new Dictionary<string, string> {
+		{ "infoTeamNameTxt", "schoolNameTxt" },
+	};
+
 	/// <summary>Array fields whose length the code relies on; others get DefaultCount elements.</summary>
 	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
 		{ "memberPnl", 27 }, { "memberStatusPnl", 27 }, { "detailStatusTxt", 11 },
@@ -69,6 +76,7 @@ public class SceneBuilder
 	readonly Dictionary<Type, Component> singles = new Dictionary<Type, Component>();
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 	readonly Dictionary<string, GameObject> holders = new Dictionary<string, GameObject>();
+	readonly Dictionary<string, Component> shared = new Dictionary<string, Component>();
 	readonly List<GameObject> sceneObjects = new List<GameObject>();
 	GameObject building, prefabRoot;
 
@@ -161,7 +169,11 @@ public class SceneBuilder
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
 		if (typeof(Component).IsAssignableFrom(t)) {
 			if (IsGameType(t)) return Single(t);
-			return Child(t, field, placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform);
+			string key = sameAs.TryGetValue(field, out string other) ? other : field;
+			if (shared.TryGetValue(key, out Component made)) return made;
+			Component child = Child(t, field, placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform);
+			if (sameAs.ContainsValue(key)) shared[key] = child;
+			return child;
 		}
 		if (typeof(Object).IsAssignableFrom(t)) return Blank(t, field);
 		return null;
