@@ -27,16 +27,16 @@ public class SceneBuilder
 
 	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
 	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
-		{ "infoContens", "infoPnl" }, { "mainInfoTxt", "cutinPnl" }, { "subInfoTxt", "cutinPnl" },
+		{ "infoContens", "infoPnl" }, { "mainInfoTxt", "cutinPnl" }, { "subInfoTxt", "cutinPnl" }, { "messagePnl", "canvas" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
-		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl",
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "canvas",
 	};
 
 	/// <summary>Components whose own object starts hidden.</summary>
-	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting" };
+	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting", "Scout", "EntryProTeam" };
 
 	/// <summary>Objects the code finds or compares by name: field name -> object name.</summary>
 	static readonly Dictionary<string, string> objectNames = new Dictionary<string, string> {
@@ -45,6 +45,8 @@ public class SceneBuilder
 
 	/// <summary>Array fields whose length the code relies on; others get DefaultCount elements.</summary>
 	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
+		{ "nameParent", 27 }, { "namePlate", 27 }, { "memberName", 27 }, { "memberYear", 27 }, { "dlTxt", 27 },
+		{ "pitcherPos", 27 }, { "catcherPos", 27 }, { "infieldPos", 27 }, { "outfieldPos", 27 },
 	};
 	const int DefaultCount = 10;
 
@@ -57,7 +59,7 @@ public class SceneBuilder
 
 	public static void Register()
 	{
-		SceneManager.Register("Main", () => new SceneBuilder().Build(typeof(Main)));
+		SceneManager.Register("Main", () => new SceneBuilder().Build(typeof(Main), typeof(Scout)));
 		SceneManager.Register("Game", () => new SceneBuilder().Build(typeof(Game), typeof(GameAnimation)));
 		SceneManager.Register("loading", () => new SceneBuilder().Build(typeof(Loading)));
 	}
@@ -69,7 +71,7 @@ public class SceneBuilder
 		prefabRoot = new GameObject("prefabs");
 		prefabRoot.SetActive(false);
 		foreach (Type t in roots) Single(t);
-		foreach (GameObject go in sceneObjects) go.transform.SetParent(null, false);
+		foreach (GameObject go in sceneObjects) if (go.transform.parent == building.transform) go.transform.SetParent(null, false);
 		Object.Destroy(building);
 	}
 
@@ -108,6 +110,7 @@ public class SceneBuilder
 		if (named.TryGetValue(field, out GameObject go)) return go;
 		go = SceneObject(objectNames.TryGetValue(field, out string name) ? name : field, shownAtStart.Contains(field));
 		if (field.EndsWith("Txt")) go.AddComponent<Text>().text = field;
+		if (placedIn.TryGetValue(field, out string panel)) go.transform.SetParent(Named(panel).transform, false);
 		named[field] = go;
 		return go;
 	}
