@@ -33,15 +33,16 @@ public class SceneBuilder
 		{ "detailThrowing", "batterPnl" }, { "detailDefense", "batterPnl" }, { "detailCoop", "batterPnl" },
 		{ "infoDetailTitleTxt", "infoDetailPnl" }, { "infoDetailDateTxt", "infoDetailPnl" },
 		{ "infoMessageTxt", "infoDetailPnl" },
+		{ "messagePnl", "canvas" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
-		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents",
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas",
 	};
 
 	/// <summary>Components whose own object starts hidden.</summary>
-	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting" };
+	static readonly HashSet<string> hiddenTypes = new HashSet<string> { "Setting", "Scout", "EntryProTeam" };
 
 	/// <summary>Objects the code finds or compares by name: field name -> object name (array element i: name + (i + 1)).</summary>
 	static readonly Dictionary<string, string> objectNames = new Dictionary<string, string> {
@@ -82,7 +83,7 @@ public class SceneBuilder
 
 	public static void Register()
 	{
-		SceneManager.Register("Main", () => new SceneBuilder().Build(typeof(Main)));
+		SceneManager.Register("Main", () => new SceneBuilder().Build(typeof(Main), typeof(Scout)));
 		SceneManager.Register("Game", () => new SceneBuilder().Build(typeof(Game), typeof(GameAnimation)));
 		SceneManager.Register("loading", () => new SceneBuilder().Build(typeof(Loading)));
 	}
@@ -94,7 +95,7 @@ public class SceneBuilder
 		prefabRoot = new GameObject("prefabs");
 		prefabRoot.SetActive(false);
 		foreach (Type t in roots) Single(t);
-		foreach (GameObject go in sceneObjects) go.transform.SetParent(null, false);
+		foreach (GameObject go in sceneObjects) if (go.transform.parent == building.transform) go.transform.SetParent(null, false);
 		Object.Destroy(building);
 	}
 
