@@ -22,12 +22,18 @@ public class SceneBuilder
 	/// <summary>Components that sit on a panel of the scene, shown and hidden with it.</summary>
 	static readonly Dictionary<string, string> panels = new Dictionary<string, string> {
 		{ "Section", "practicePnl" }, { "ScrollView", "teamPnl" }, { "Order", "orderPnl" }, { "Versus", "versusPnl" },
-		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" },
+		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" }, { "Purchaser", "shopPnl" },
+	};
+
+	/// <summary>Components that sit in a scene though no field points at them: root type -> their types.</summary>
+	static readonly Dictionary<string, string[]> alsoInScene = new Dictionary<string, string[]> {
+		{ "Main", new[] { "Facility", "Purchaser" } },
 	};
 
 	/// <summary>Containers that sit inside a panel: field name -> panel field name.</summary>
 	static readonly Dictionary<string, string> placedIn = new Dictionary<string, string> {
 		{ "infoContens", "infoPnl" },
+		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -69,6 +75,7 @@ public class SceneBuilder
 		prefabRoot = new GameObject("prefabs");
 		prefabRoot.SetActive(false);
 		foreach (Type t in roots) Single(t);
+		foreach (Type t in roots) foreach (string n in alsoInScene.GetValueOrDefault(t.Name, new string[0])) Single(t.Assembly.GetType(n));
 		foreach (GameObject go in sceneObjects) go.transform.SetParent(null, false);
 		Object.Destroy(building);
 	}

@@ -323,6 +323,9 @@ namespace UnityEngine
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+			// A copy gets its own event: listeners added at run time are not copied, as in Unity.
+			for (Type t = value?.GetType(); t != null; t = t.BaseType)
+				if (t == typeof(Events.UnityEvent) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>)) return Activator.CreateInstance(value.GetType());
 			if (value is Array array) {
 				Array copy = (Array)array.Clone();
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);

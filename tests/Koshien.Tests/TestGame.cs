@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -57,6 +58,17 @@ public static class TestGame
 		foreach (Assembly a in new[] { typeof(Main).Assembly, typeof(Engine).Assembly }) {
 			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters && t.TypeInitializer != null && !t.IsEnum))
 				t.TypeInitializer.Invoke(null, null);
+		}
+		// TypeInitializer.Invoke runs a static constructor only the first time on this runtime: the game's statics are set back by hand (to null, then the static constructor)
+		foreach (Type t in typeof(Main).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsEnum && !t.Name.StartsWith("<"))) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer == null) continue;
+			DynamicMethod cctor = new DynamicMethod("cctor", null, Type.EmptyTypes, t, true);
+			ILGenerator il = cctor.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			cctor.Invoke(null, null);
 		}
 		PlayerPrefs.Reload();
 	}

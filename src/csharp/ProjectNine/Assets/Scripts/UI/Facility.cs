@@ -473,6 +473,9 @@ public class Facility : MonoBehaviour
             Main._proTeam.DailyWin = 0;
             Main._proTeam.DailyCount = 0;
             Main._proTeam.DailyClear = 0;
+            _selectedItem.Num -= 1;
+            setItemList();
+            saveItemData();
             saveProTeamData();
         }
         else
