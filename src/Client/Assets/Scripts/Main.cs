@@ -2016,6 +2016,7 @@ public class Main : MonoBehaviour
             handImg.SetActive(true);
             handImg.transform.localPosition = new Vector3(menuBtn[1].transform.localPosition.x, 140, 0);
             groundPnl.SetActive(false);
+            TeamData.loadingFlg = false;//この週のイベントはここで終わり（endNewWeekを通らない）
         }
         if (_year.Value == 1 && _eventData[42].Once == 1 && _month.Value == 5 && _week.Value == 1) {
             _eventData[42].Once = 0;
