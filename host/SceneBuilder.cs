@@ -40,6 +40,7 @@ public class SceneBuilder
 		{ "infoMessageTxt", "infoDetailPnl" },
 		{ "messagePnl", "canvas" },
 		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
+		{ "groundLevelTxt", "groundPnl" }, { "groundStateTxt", "groundPnl" }, { "groundStateMaxTxt", "groundPnl" }, { "groundStateImg", "groundPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
