@@ -41,11 +41,13 @@ public class SceneBuilder
 		{ "messagePnl", "canvas" },
 		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
 		{ "groundLevelTxt", "groundPnl" }, { "groundStateTxt", "groundPnl" }, { "groundStateMaxTxt", "groundPnl" }, { "groundStateImg", "groundPnl" },
+		{ "groupPlayerContents", "changePracticePnl" }, { "groupPlayerNumTxt", "changePracticePnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
 		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas",
+		"groupPlayerContents",
 	};
 
 	/// <summary>Components whose own object starts hidden.</summary>
