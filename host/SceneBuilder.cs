@@ -23,11 +23,12 @@ public class SceneBuilder
 	static readonly Dictionary<string, string> panels = new Dictionary<string, string> {
 		{ "Section", "practicePnl" }, { "ScrollView", "teamPnl" }, { "Order", "orderPnl" }, { "Versus", "versusPnl" },
 		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" }, { "Purchaser", "shopPnl" },
+		{ "GameReport", "growUpReportPnl" },
 	};
 
 	/// <summary>Components that sit in a scene though no field points at them: root type -> their types.</summary>
 	static readonly Dictionary<string, string[]> alsoInScene = new Dictionary<string, string[]> {
-		{ "Main", new[] { "Facility", "Purchaser" } },
+		{ "Main", new[] { "Facility", "Purchaser", "GameReport" } },
 	};
 
 	/// <summary>Containers (and array elements) that sit inside a panel or object: field name -> its field name.</summary>
