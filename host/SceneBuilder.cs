@@ -42,7 +42,7 @@ public class SceneBuilder
 		{ "messagePnl", "canvas" },
 		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
 		{ "groundLevelTxt", "groundPnl" }, { "groundStateTxt", "groundPnl" }, { "groundStateMaxTxt", "groundPnl" }, { "groundStateImg", "groundPnl" },
-		{ "groupPlayerContents", "changePracticePnl" }, { "groupPlayerNumTxt", "changePracticePnl" },
+		{ "groupPlayerContents", "Section.changePracticePnl" }, { "groupPlayerNumTxt", "Section.changePracticePnl" }, { "Section.changePracticePnl", "practicePnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -56,8 +56,11 @@ public class SceneBuilder
 
 	/// <summary>Objects the code finds or compares by name: field name -> object name (array element i: name + (i + 1)).</summary>
 	static readonly Dictionary<string, string> objectNames = new Dictionary<string, string> {
-		{ "ball", "throwBall" }, { "nameParent", "Seq" },
+		{ "ball", "throwBall" }, { "nameParent", "Seq" }, { "Section.changePracticePnl", "changePracticePnl" },
 	};
+
+	/// <summary>Fields of one name that are different objects for different owners: "Type.field" (named as the field).</summary>
+	static readonly HashSet<string> ownObjects = new HashSet<string> { "Section.changePracticePnl" };
 
 	/// <summary>Array elements that sit in the same-numbered element of another array (or a plain object so named): field -> holder.</summary>
 	static readonly Dictionary<string, string> heldIn = new Dictionary<string, string> {
@@ -177,7 +180,8 @@ public class SceneBuilder
 			for (int i = 0; i < array.Length; i++) array.SetValue(Element(e, field, i, owner), i);
 			return array;
 		}
-		if (t == typeof(GameObject)) return InPrefab(owner) ? Child(typeof(Transform), field, owner.transform).gameObject : Named(field);
+		if (t == typeof(GameObject)) return InPrefab(owner) ? Child(typeof(Transform), field, owner.transform).gameObject
+			: Named(ownObjects.Contains(owner.GetType().Name + "." + field) ? owner.GetType().Name + "." + field : field);
 		if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t);
 		if (typeof(Component).IsAssignableFrom(t)) {
 			if (IsGameType(t)) return Single(t);

@@ -20,7 +20,9 @@ public class PracticeWeekTests
 		shell.TapThrough("EventWindow");
 		float[] before = Main._team.Players.Select(Status).ToArray();
 		int menu = Main._team.PracticeMenu.FindIndex(p => p.Efficacy > 0 && p.Growup.Count > 0 && p.Growup[0] != "体力");
-		shell.Run("Section.setSectionMenu 0", "Section.selectedPractice " + menu, "Section.exePractice", "MessageWindow.tap_Message");
+		shell.Run("Section.setSectionMenu 0", "Section.selectedPractice " + menu);
+		Assert.Contains("groupPlayerNumTxt: 参加選手（23人）", shell.Run("click GroupPlayer#1.btn"));
+		shell.Run("Section.exePractice", "MessageWindow.tap_Message");
 		string screen = shell.Run("MessageWindow.skipMessage");
 		Assert.Contains("weekTxt: 4月3週", screen);
 		Assert.Contains(Main._team.Players, p => Status(p) > before[Main._team.Players.IndexOf(p)]);
