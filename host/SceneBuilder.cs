@@ -40,6 +40,10 @@ public class SceneBuilder
 		{ "infoMessageTxt", "infoDetailPnl" },
 		{ "messagePnl", "canvas" },
 		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
+		{ "subPnl", "versusPnl" }, { "resultPnl", "versusPnl" }, { "tournamentTitleTxt", "tournamentPnl" }, { "teamName", "tournamentPnl" }, { "goFinalTxt", "tournamentPnl" },
+		{ "dailyCharengeNumTxt", "dailyCharengePnl" }, { "dailyReward1Txt", "dailyCharengePnl" }, { "dailyReward2Txt", "dailyCharengePnl" }, { "dailyReward3Txt", "dailyCharengePnl" },
+		{ "dailyTxt", "resultPnl" }, { "proMember9", "subPnl" }, { "proMember10", "subPnl" }, { "proMember11", "subPnl" }, { "proMember12", "subPnl" },
+		{ "proMember13", "subPnl" }, { "proMember14", "subPnl" }, { "proMember15", "subPnl" }, { "proMember16", "subPnl" }, { "proMember17", "subPnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -75,6 +79,7 @@ public class SceneBuilder
 		{ "memberPnl", 27 }, { "memberStatusPnl", 27 }, { "detailStatusTxt", 11 },
 		{ "nameParent", 27 }, { "namePlate", 27 }, { "memberName", 27 }, { "memberYear", 27 }, { "dlTxt", 27 },
 		{ "memberPos", 27 }, { "pitcherPos", 27 }, { "catcherPos", 27 }, { "infieldPos", 27 }, { "outfieldPos", 27 },
+		{ "proMember", 18 },
 	};
 	const int DefaultCount = 10;
 
@@ -192,7 +197,7 @@ public class SceneBuilder
 		string name = objectNames.TryGetValue(field, out string prefix) ? prefix + (i + 1) : field + i;
 		if (e == typeof(GameObject)) return Value(e, name, owner);
 		if (typeof(Component).IsAssignableFrom(e)) {
-			Transform parent = placedIn.TryGetValue(field, out string panel) ? Named(panel).transform : owner.transform;
+			Transform parent = placedIn.TryGetValue(name, out string panel) || placedIn.TryGetValue(field, out panel) ? Named(panel).transform : owner.transform;
 			Component c = Child(e, name, heldIn.TryGetValue(field, out string holder) ? Holder(holder, i, owner) : parent);
 			if (IsGameType(e)) Fill(c);
 			if (plates.ContainsKey(field)) Plate(c.gameObject, field, i);
