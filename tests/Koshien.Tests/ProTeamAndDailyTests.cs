@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using Xunit;
+
+// The pro team screen (Versus: user ID) and the daily challenge up to the bracket, against the server stand-in.
+[Collection("game")]
+public class ProTeamAndDailyTests
+{
+	readonly ServerFixture server;
+	public ProTeamAndDailyTests(ServerFixture server) { this.server = server; }
+
+	/// <summary>Posts a form to the server stand-in as a game would and returns the answer.</summary>
+	string Post(string path, params string[] fields)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using HttpClient client = new HttpClient();
+		return client.PostAsync(server.Url + "/koshien/" + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	/// <summary>A game past its tutorial whose pro team holds ten players, saved before the game starts again.</summary>
+	Shell StartWithProTeam(System.Action<ProTeam> prepare)
+	{
+		TestGame.NewDataFolder();
+		TestGame.Start(server.Url).TapThrough("EventWindow");
+		Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
+		prepare(Main._proTeam);
+		SaveData.SetClass("proTeam", Main._proTeam);
+		SaveData.Save();
+		return TestGame.Start(server.Url);
+	}
+
+	[Fact]
+	public void ASixCharacterUserIDIsPostedAndShownAndAShorterOneIsRefused()
+	{
+		TestGame.NewDataFolder();
+		Shell shell = TestGame.Start(server.Url);
+		shell.TapThrough("EventWindow");
+		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_UserID", "input Versus.userIDIF abcde");
+		Assert.Contains("messageTxt: ユーザーIDは6文字以上で入力してください。", shell.Run("Versus.insertUserID"));
+		Assert.Contains("\"UserID\":\"\"", Post("getTeam.php", "teamID", Main._team.TeamID));
+
+		string screen = shell.Run("click ComfirmWindow.rightBtn", "input Versus.userIDIF abcdef", "Versus.insertUserID");
+		Assert.Contains("messageTxt: 更新しました。", screen);
+		Assert.Contains("userIDTxt: abcdef", screen);
+		Assert.Contains("\"UserID\":\"abcdef\"", Post("getTeam.php", "teamID", Main._team.TeamID));
+	}
+
+	[Fact]
+	public void ChoosingALevelFetchesTheRegisteredOpponentsAndTheBracketShowsTheirNames()
+	{
+		Shell shell = StartWithProTeam(pro => { });
+		string proTeam = TeamData.data2Json(Main._proTeam);
+		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
+			Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", proTeam);
+		string screen = shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
+		Assert.Contains("tournamentTitleTxt: デイリーチャレンジ（初級）", screen);
+		Assert.Contains("teamName0: " + Main._team.TeamName + "高校OB\nteamName1: 明訓高校OB\nteamName2: 白新高校OB\nteamName3: 青葉学園OB", screen);
+		Assert.Equal(1, Main._proTeam.DailyCount);
+		List<Team> opponents = SaveData.GetList<Team>("versusPlayerLog", null);
+		Assert.Equal(new[] { 10, 10, 0 }, opponents.Select(t => t.Players?.Count ?? 0));
+
+		shell.Run("Versus.retireDaily", "click ComfirmWindow.rightBtn");
+		Assert.Equal(0, Main._proTeam.DailyLevel);
+		Assert.False(SaveData.ContainsKey("versusPlayerLog"));
+	}
+
+	[Fact]
+	public void AChallengeWhoseOpponentsAreLostIsResetAndItsAttemptGivenBack()
+	{
+		Shell shell = StartWithProTeam(pro => { pro.DailyLevel = 1; pro.DailyCount = 1; });
+		Assert.Contains("messageTxt: 挑戦中のデイリーチャレンジがあります。", Shell.Screen());
+		string screen = shell.Run("click ComfirmWindow.rightBtn");
+		Assert.Contains("messageTxt: 対戦相手を読み込みできませんでした。デイリーチャレンジをリセットします。", screen);
+		shell.Run("click ComfirmWindow.rightBtn");
+		Assert.Equal((0, 0), (Main._proTeam.DailyLevel, Main._proTeam.DailyCount));
+		Assert.Equal(0, SaveData.GetClass<ProTeam>("proTeam", null).DailyCount);
+	}
+}
