@@ -77,4 +77,19 @@ public class ProTeamAndDailyTests
 		Assert.Equal((0, 0), (Main._proTeam.DailyLevel, Main._proTeam.DailyCount));
 		Assert.Equal(0, SaveData.GetClass<ProTeam>("proTeam", null).DailyCount);
 	}
+
+	[Fact]
+	public void BackInMainAfterWinningTheFinalTheLevelIsClearedAndItsRewardGiven()
+	{
+		Shell shell = StartWithProTeam(pro => {
+			pro.DailyLevel = 1; pro.DailyCount = 1; pro.DailyWin = 2; pro.DailyClear = 1;
+			SaveData.SetList("versusPlayerLog", new List<Team> { new Team { TeamName = "明訓高校OB" }, new Team { TeamName = "青葉学園OB" }, new Team { TeamName = "白新高校OB" } });
+		});
+		string screen = Shell.Screen();
+		Assert.Contains("teamName1: 明訓高校OB", screen);
+		Assert.Contains("messageTxt: おめでとう！報酬の500Pを手に入れたよ！ / また明日チャレンジしよう！", screen);
+		Assert.Contains("coinTxt: 500", shell.Run("click ComfirmWindow.rightBtn"));
+		Assert.Equal((0, 1), (Main._proTeam.DailyLevel, Main._proTeam.DailyClear));
+		Assert.Equal(500, SaveData.GetClass<Point>("point", null).Coin);
+	}
 }
