@@ -23,11 +23,12 @@ public class SceneBuilder
 	static readonly Dictionary<string, string> panels = new Dictionary<string, string> {
 		{ "Section", "practicePnl" }, { "ScrollView", "teamPnl" }, { "Order", "orderPnl" }, { "Versus", "versusPnl" },
 		{ "Shop", "shopPnl" }, { "Facility", "facilityPnl" }, { "Purchaser", "shopPnl" },
+		{ "GameReport", "growUpReportPnl" },
 	};
 
 	/// <summary>Components that sit in a scene though no field points at them: root type -> their types.</summary>
 	static readonly Dictionary<string, string[]> alsoInScene = new Dictionary<string, string[]> {
-		{ "Main", new[] { "Facility", "Purchaser" } },
+		{ "Main", new[] { "Facility", "Purchaser", "GameReport" } },
 	};
 
 	/// <summary>Containers (and array elements) that sit inside a panel or object: field name -> its field name.</summary>
@@ -40,6 +41,13 @@ public class SceneBuilder
 		{ "infoMessageTxt", "infoDetailPnl" },
 		{ "messagePnl", "canvas" },
 		{ "selectItemNameTxt", "selectPlayerPnl" }, { "selectItemNumTxt", "selectPlayerPnl" }, { "playerContents", "selectPlayerPnl" },
+		{ "stageTxt", "teamDataPnl" }, { "topTeamName", "teamDataPnl" }, { "topTeamRank", "teamDataPnl" }, { "topTeamScore", "teamDataPnl" },
+		{ "botTeamName", "teamDataPnl" }, { "botTeamRank", "teamDataPnl" }, { "botTeamScore", "teamDataPnl" },
+		{ "cutinTxt", "cutinPnl" }, { "managerCutTxt", "managerCutPnl" }, { "currentOrderText", "currentOrderPnl" },
+		{ "autoTypeTxt", "gameSettingPnl" }, { "stopPlayerID", "gameSettingPnl" },
+		{ "resultTopNameTxt", "gameSetPnl" }, { "resultBotNameTxt", "gameSetPnl" }, { "resultTopPointTxt", "gameSetPnl" }, { "resultBotPoinTxt", "gameSetPnl" },
+		{ "resultHRTxt", "gameSetPnl" }, { "resultTxt", "gameSetPnl" }, { "resultRankTxt", "gameSetPnl" }, { "backhomeBtn", "gameSetPnl" },
+		{ "resetBtn", "gameSetPnl" }, { "resetTxt", "resetBtn" }, { "resetDiaTxt", "resetBtn" }, { "resetItemTxt", "resetBtn" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
@@ -58,6 +66,7 @@ public class SceneBuilder
 	/// <summary>Array elements that sit in the same-numbered element of another array (or a plain object so named): field -> holder.</summary>
 	static readonly Dictionary<string, string> heldIn = new Dictionary<string, string> {
 		{ "memberName", "namePlate" }, { "memberYear", "namePlate" }, { "memberPos", "posPlate" },
+		{ "defenseName", "defensePlate" }, { "defenseLifeImg", "defensePlate" },
 	};
 
 	/// <summary>Elements that are drag-and-drop plates (DragObject, DropTarget) with the tag the code compares: field -> tag.</summary>
@@ -75,6 +84,7 @@ public class SceneBuilder
 		{ "memberPnl", 27 }, { "memberStatusPnl", 27 }, { "detailStatusTxt", 11 },
 		{ "nameParent", 27 }, { "namePlate", 27 }, { "memberName", 27 }, { "memberYear", 27 }, { "dlTxt", 27 },
 		{ "memberPos", 27 }, { "pitcherPos", 27 }, { "catcherPos", 27 }, { "infieldPos", 27 }, { "outfieldPos", 27 },
+		{ "defenseName", 13 }, { "defenseLifeImg", 13 }, { "scoreBoardTop", 13 }, { "scoreBoardBot", 13 },
 	};
 	const int DefaultCount = 10;
 
