@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A match: played at skip speed to the game-set panel, and resumed after the app was quit mid-match.
+[Collection("game")]
+public class MatchTests
+{
+	readonly ServerFixture server;
+	public MatchTests(ServerFixture server) { this.server = server; }
+
+	/// <summary>The first game week (schedule index 12, 7月1週) saved after the tutorial; no stop at chances or pinches.</summary>
+	Shell GameWeek()
+	{
+		TestGame.NewDataFolder();
+		TestGame.Start(server.Url).TapThrough("EventWindow");
+		Main._team.ScheduleIndex = 12;
+		Main._team.EventEnd = 0;
+		SaveData.SetClass("team", Main._team);
+		SaveData.Save();
+		PlayerPrefs.SetInt("chanceTgl", 0);
+		PlayerPrefs.SetInt("pinchTgl", 0);
+		PlayerPrefs.Save();
+		Shell shell = TestGame.Start(server.Url);
+		shell.TapThrough("EventWindow");
+		return shell;
+	}
+
+	/// <summary>From the home screen to the stadium, past the tutorial, play started; the first pitch's animation skipped at skip speed.</summary>
+	static Game PlayBall(Shell shell)
+	{
+		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn");
+		shell.TapThrough("EventWindow");
+		shell.Run("Game.tap_GameBtn", "Game.tap_speedSkip", "Game.tap_animSkip");
+		return (Game)Shell.Find("Game");
+	}
+
+	/// <summary>Runs frames until the condition holds (at most 5 simulated minutes); returns the last saved game log.</summary>
+	static List<GameLog> RunUntil(System.Func<List<GameLog>, bool> done)
+	{
+		List<GameLog> logs = new List<GameLog>();
+		for (int i = 0; i < 30 * 300 && !done(logs); i++) {
+			Engine.Step();
+			logs = SaveData.GetList<GameLog>("gameLog", null) ?? logs;
+		}
+		return logs;
+	}
+
+	/// <summary>The runs of the top and the bottom halves in the log (a half ends at the third out).</summary>
+	static int[] Runs(List<GameLog> logs)
+	{
+		int[] runs = new int[2];
+		int half = 0;
+		foreach (GameLog log in logs.Where(l => l.BattingResult != "選手交代")) {
+			runs[half % 2] += log.AddPoint;
+			if (log.OutCount == 3) half++;
+		}
+		return runs;
+	}
+
+	[Fact]
+	public void AMatchAtSkipSpeedEndsWithTheLoggedRunsOnTheBoardAndTheWeekAdvanced()
+	{
+		Shell shell = GameWeek();
+		Assert.Equal(1, Main._team.GameWin);
+		Game game = PlayBall(shell);
+		List<GameLog> logs = RunUntil(l => game.gameSetPnl.activeSelf);
+		string screen = shell.Run("wait 3");
+		int[] runs = Runs(logs);
+		Assert.Equal(runs[0].ToString(), game.scoreBoardTop[11].text);
+		Assert.Equal(runs[1].ToString(), game.scoreBoardBot[11].text);
+		bool weTop = game.topTeamName.text == Main._team.TeamName + "高校";
+		int ours = runs[weTop ? 0 : 1], theirs = runs[weTop ? 1 : 0];
+		Assert.Contains("resultTopPointTxt: " + ours, screen);
+		Assert.Contains("resultBotPoinTxt: " + theirs, screen);
+		Assert.Contains(ours > theirs ? "resultTxt: 初戦突破" : "resultTxt: 初戦敗退", screen);
+		Assert.Equal(ours > theirs ? 2 : 0, Main._team.GameWin);
+		Assert.Equal(13, Main._team.ScheduleIndex);
+		Assert.Null(SaveData.GetList<GameLog>("gameLog", null));
+
+		screen = shell.Run("Game.tap_Home");
+		Assert.Contains("weekTxt: 7月2週", screen);
+		Assert.Contains(ours > theirs ? "まずは初戦突破だね！" : "負けちゃった。", screen);
+	}
+}
