@@ -27,13 +27,16 @@ public class MatchTests
 		return shell;
 	}
 
-	/// <summary>From the home screen to the stadium, past the tutorial, play started; the first pitch's animation skipped at skip speed.</summary>
+	/// <summary>From the home screen to the stadium, past the tutorial, play started; the first pitch's animation
+	/// (which never ends here) skipped at skip speed, frames left to RunUntil.</summary>
 	static Game PlayBall(Shell shell)
 	{
 		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn");
 		shell.TapThrough("EventWindow");
-		shell.Run("Game.tap_GameBtn", "Game.tap_speedSkip", "Game.tap_animSkip");
-		return (Game)Shell.Find("Game");
+		shell.Run("Game.tap_GameBtn", "Game.tap_speedSkip");
+		Game game = (Game)Shell.Find("Game");
+		game.tap_animSkip();
+		return game;
 	}
 
 	/// <summary>Runs frames until the condition holds (at most 5 simulated minutes); returns the last saved game log.</summary>
@@ -82,5 +85,26 @@ public class MatchTests
 		screen = shell.Run("Game.tap_Home");
 		Assert.Contains("weekTxt: 7月2週", screen);
 		Assert.Contains(ours > theirs ? "まずは初戦突破だね！" : "負けちゃった。", screen);
+	}
+
+	[Fact]
+	public void AMatchQuitMidwayIsReplayedToTheSameScoreAndPlayGoesOn()
+	{
+		Shell shell = GameWeek();
+		PlayBall(shell);
+		List<GameLog> logs = RunUntil(l => l.Count(x => x.OutCount == 3) >= 4);
+		int[] runs = Runs(logs);
+
+		shell = TestGame.Start(server.Url);
+		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn", "Game.tap_GameBtn");
+		Game game = (Game)Shell.Find("Game");
+		Assert.False(game.replayPnl.activeSelf);
+		Assert.Equal(runs[0], Game._topPoint);
+		Assert.Equal(runs[1], Game._botPoint);
+		Assert.Equal(runs[0].ToString(), game.scoreBoardTop[11].text);
+		Assert.Equal(runs[1].ToString(), game.scoreBoardBot[11].text);
+		Assert.Equal(logs.Count + 1, SaveData.GetList<GameLog>("gameLog", null).Count);
+		shell.Run("Game.tap_animSkip");
+		Assert.True(SaveData.GetList<GameLog>("gameLog", null).Count > logs.Count + 1);
 	}
 }
