@@ -48,11 +48,12 @@ public class SceneBuilder
 		{ "resultTopNameTxt", "gameSetPnl" }, { "resultBotNameTxt", "gameSetPnl" }, { "resultTopPointTxt", "gameSetPnl" }, { "resultBotPoinTxt", "gameSetPnl" },
 		{ "resultHRTxt", "gameSetPnl" }, { "resultTxt", "gameSetPnl" }, { "resultRankTxt", "gameSetPnl" }, { "backhomeBtn", "gameSetPnl" },
 		{ "resetBtn", "gameSetPnl" }, { "resetTxt", "resetBtn" }, { "resetDiaTxt", "resetBtn" }, { "resetItemTxt", "resetBtn" },
+		{ "orderContents", "orderChangePnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
-		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas",
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas", "orderContents",
 	};
 
 	/// <summary>Components whose own object starts hidden.</summary>
