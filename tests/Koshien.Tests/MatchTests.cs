@@ -10,12 +10,14 @@ public class MatchTests
 	readonly ServerFixture server;
 	public MatchTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>The first game week (schedule index 12, 7月1週) saved after the tutorial; no stop at chances or pinches.</summary>
-	Shell GameWeek()
+	/// <summary>A game week (by default the first, schedule index 12, 7月1週) saved after the tutorial, with the wins
+	/// so far of its tournament; no stop at chances or pinches.</summary>
+	Shell GameWeek(int scheduleIndex = 12, int gameWin = 0)
 	{
 		TestGame.NewDataFolder();
 		TestGame.Start(server.Url).TapThrough("EventWindow");
-		Main._team.ScheduleIndex = 12;
+		Main._team.ScheduleIndex = scheduleIndex;
+		Main._team.GameWin = gameWin;
 		Main._team.EventEnd = 0;
 		SaveData.SetClass("team", Main._team);
 		SaveData.Save();
@@ -106,5 +108,21 @@ public class MatchTests
 		Assert.Equal(logs.Count + 1, SaveData.GetList<GameLog>("gameLog", null).Count);
 		shell.Run("Game.tap_animSkip");
 		Assert.True(SaveData.GetList<GameLog>("gameLog", null).Count > logs.Count + 1);
+	}
+
+	[Fact]
+	public void TheSpringFinalEndsTheYearAndTheNextStartsInApril()
+	{
+		Shell shell = GameWeek(47, 6);
+		Game game = PlayBall(shell);
+		Assert.Equal("3月4週\u3000春の選抜 決勝", game.DateTxt.text);
+		RunUntil(l => game.gameSetPnl.activeSelf);
+		string screen = shell.Run("wait 3");
+		Assert.True(screen.Contains("resultTxt: 全国制覇！！") || screen.Contains("resultTxt: 準優勝！"), screen);
+		screen = shell.Run("Game.tap_Home");
+		Assert.Contains("weekTxt: 4月1週", screen);
+		Assert.Contains("yearTxt: 就任2年目", screen);
+		Assert.Equal(0, Main._team.ScheduleIndex);
+		Assert.Equal(0, Main._team.GameWin);
 	}
 }
