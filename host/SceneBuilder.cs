@@ -47,11 +47,19 @@ public class SceneBuilder
 		{ "dailyCharengeNumTxt", "dailyCharengePnl" }, { "dailyReward1Txt", "dailyCharengePnl" }, { "dailyReward2Txt", "dailyCharengePnl" }, { "dailyReward3Txt", "dailyCharengePnl" },
 		{ "dailyTxt", "resultPnl" }, { "proMember9", "subPnl" }, { "proMember10", "subPnl" }, { "proMember11", "subPnl" }, { "proMember12", "subPnl" },
 		{ "proMember13", "subPnl" }, { "proMember14", "subPnl" }, { "proMember15", "subPnl" }, { "proMember16", "subPnl" }, { "proMember17", "subPnl" },
+		{ "stageTxt", "teamDataPnl" }, { "topTeamName", "teamDataPnl" }, { "topTeamRank", "teamDataPnl" }, { "topTeamScore", "teamDataPnl" },
+		{ "botTeamName", "teamDataPnl" }, { "botTeamRank", "teamDataPnl" }, { "botTeamScore", "teamDataPnl" },
+		{ "cutinTxt", "cutinPnl" }, { "managerCutTxt", "managerCutPnl" }, { "currentOrderText", "currentOrderPnl" },
+		{ "autoTypeTxt", "gameSettingPnl" }, { "stopPlayerID", "gameSettingPnl" },
+		{ "resultTopNameTxt", "gameSetPnl" }, { "resultBotNameTxt", "gameSetPnl" }, { "resultTopPointTxt", "gameSetPnl" }, { "resultBotPoinTxt", "gameSetPnl" },
+		{ "resultHRTxt", "gameSetPnl" }, { "resultTxt", "gameSetPnl" }, { "resultRankTxt", "gameSetPnl" }, { "backhomeBtn", "gameSetPnl" },
+		{ "resetBtn", "gameSetPnl" }, { "resetTxt", "resetBtn" }, { "resetDiaTxt", "resetBtn" }, { "resetItemTxt", "resetBtn" },
+		{ "orderContents", "orderChangePnl" },
 	};
 
 	/// <summary>Panels and objects that are shown when the scene starts; the others start hidden.</summary>
 	static readonly HashSet<string> shownAtStart = new HashSet<string> {
-		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas",
+		"homePnl", "menuPnl", "groundPnl", "itemPnl", "targetPos", "infoBGPnl", "statusView", "statusContents", "canvas", "orderContents",
 		"groupPlayerContents",
 	};
 
@@ -69,6 +77,7 @@ public class SceneBuilder
 	/// <summary>Array elements that sit in the same-numbered element of another array (or a plain object so named): field -> holder.</summary>
 	static readonly Dictionary<string, string> heldIn = new Dictionary<string, string> {
 		{ "memberName", "namePlate" }, { "memberYear", "namePlate" }, { "memberPos", "posPlate" },
+		{ "defenseName", "defensePlate" }, { "defenseLifeImg", "defensePlate" },
 	};
 
 	/// <summary>Elements that are drag-and-drop plates (DragObject, DropTarget) with the tag the code compares: field -> tag.</summary>
@@ -87,6 +96,7 @@ public class SceneBuilder
 		{ "nameParent", 27 }, { "namePlate", 27 }, { "memberName", 27 }, { "memberYear", 27 }, { "dlTxt", 27 },
 		{ "memberPos", 27 }, { "pitcherPos", 27 }, { "catcherPos", 27 }, { "infieldPos", 27 }, { "outfieldPos", 27 },
 		{ "proMember", 18 },
+		{ "defenseName", 13 }, { "defenseLifeImg", 13 }, { "scoreBoardTop", 13 }, { "scoreBoardBot", 13 },
 	};
 	const int DefaultCount = 10;
 
