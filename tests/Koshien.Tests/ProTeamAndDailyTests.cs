@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using UnityEngine;
 using Xunit;
 
-// The pro team screen (Versus: user ID) and the daily challenge up to the bracket, against the server stand-in.
+// The pro team screen (Versus: user ID) and the daily challenge (bracket, versus match), against the server stand-in.
 [Collection("game")]
 public class ProTeamAndDailyTests
 {
@@ -91,5 +92,33 @@ public class ProTeamAndDailyTests
 		Assert.Contains("coinTxt: 500", shell.Run("click ComfirmWindow.rightBtn"));
 		Assert.Equal((0, 1), (Main._proTeam.DailyLevel, Main._proTeam.DailyClear));
 		Assert.Equal(500, SaveData.GetClass<Point>("point", null).Coin);
+	}
+
+	[Fact]
+	public void AWonVersusMatchMovesDailyWinOnByOne()
+	{
+		// the own pro team at the top of every ability, the registered opponents at the bottom: the match is won
+		System.Action<Player, float> abilities = (p, v) => p.Control = p.Breaking = p.Contact = p.Power = p.Run = p.Throwing = p.Defense = v;
+		Shell shell = StartWithProTeam(pro => {
+			pro.ProPlayers.ForEach(p => abilities(p, 100));
+			PlayerPrefs.SetInt("chanceTgl", 0);
+			PlayerPrefs.SetInt("pinchTgl", 0);
+			PlayerPrefs.Save();
+		});
+		ProTeam weak = new ProTeam(Main._proTeam);
+		weak.ProPlayers.ForEach(p => abilities(p, 1));
+		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
+			Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
+		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
+		Assert.Contains("DateTxt: デイリーチャレンジ（初級） 1回戦", shell.Run("Versus.goGame", "Game.tap_GameBtn", "Game.tap_speedSkip"));
+		Game game = (Game)Shell.Find("Game");
+		game.tap_animSkip();
+		for (int i = 0; i < 30 * 300 && !game.gameSetPnl.activeSelf; i++) Engine.Step();
+		Assert.Contains("resultTxt: デイリーチャレンジ / 決勝進出！", shell.Run("wait 3"));
+		Assert.Equal(1, Main._proTeam.DailyWin);
+
+		Assert.Contains("teamName1: 明訓高校OB", shell.Run("Game.tap_Home"));
+		Assert.Equal(Color.red, ((Versus)Shell.Find("Versus")).myLine[0].color);
+		Assert.Equal(1, SaveData.GetClass<ProTeam>("proTeam", null).DailyWin);
 	}
 }
