@@ -11,19 +11,10 @@ public class FacilityShopTests
 	readonly ServerFixture server;
 	public FacilityShopTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>A new game played through the tutorial to the home screen.</summary>
-	Shell Home()
-	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
-		return shell;
-	}
-
 	/// <summary>Two sports drinks and a tired first player, saved before the game starts again.</summary>
 	Shell HomeWithDrinks()
 	{
-		Home();
+		TestGame.Home(server.Url);
 		Main._itemData.Item[0].Num = 2;
 		SaveData.SetClass("point", Main._itemData);
 		Main._team.Players[0].Life = 0;
@@ -65,7 +56,7 @@ public class FacilityShopTests
 	[Fact]
 	public void BuyingWithCoinsLowersThemByThePriceAndTooFewCoinsBuyNothing()
 	{
-		Shell shell = Home();
+		Shell shell = TestGame.Home(server.Url);
 		shell.Run("Main.startMovie", "click ComfirmWindow.rightBtn");
 		Assert.Equal(300u, Main._coin.Value);
 		shell.Run("Main.tap_Shop", "click ConsumeItem#1.btn", "click ComfirmWindow.rightBtn");
@@ -84,7 +75,7 @@ public class FacilityShopTests
 	[Fact]
 	public void AnUnpaidPurchaseAddsNoDiamondsAndAPaidOneAddsThePack()
 	{
-		Shell shell = Home();
+		Shell shell = TestGame.Home(server.Url);
 		uint dia = Main._dia.Value;
 		string screen = shell.Run("Main.tap_DiaBtn", "Purchaser.BuyConsumable 0");
 		Assert.Contains("何らかの原因で課金が完了しませんでした。", screen);

@@ -12,8 +12,7 @@ public class GroundItemTests
 	[Fact]
 	public void TappingAnItemRaisesTheGroundStateAndLowersTheItemCount()
 	{
-		TestGame.NewDataFolder();
-		TestGame.Start(server.Url).TapThrough("EventWindow");
+		TestGame.Home(server.Url);
 		// one item left on the ground at the last run; the next one falls a minute from now, after the test
 		PlayerPrefs.SetInt("ITM", 1);
 		PlayerPrefs.SetString("TIME", DateTime.UtcNow.AddMinutes(1).ToBinary().ToString());

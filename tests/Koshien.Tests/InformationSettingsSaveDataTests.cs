@@ -12,19 +12,10 @@ public class InformationSettingsSaveDataTests
 	readonly ServerFixture server;
 	public InformationSettingsSaveDataTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>A new phone: the tutorial played to the home screen (4月2週).</summary>
-	static Shell NewGame(ServerFixture server)
-	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
-		return shell;
-	}
-
 	/// <summary>A new game saved at 6月2週 and started again: past the tutorial, the start gives the team its ID.</summary>
 	static Shell StartPastTheTutorial(ServerFixture server)
 	{
-		NewGame(server);
+		TestGame.Home(server.Url);
 		Team team = SaveData.GetClass<Team>("team", null);
 		team.ScheduleIndex = 9;
 		SaveData.SetClass("team", team);
@@ -73,7 +64,7 @@ public class InformationSettingsSaveDataTests
 			new FormUrlEncodedContent(new Dictionary<string, string> { { "teamID", teamID } })).Result;
 		int code = JsonDocument.Parse(answer.Content.ReadAsStringAsync().Result).RootElement.GetProperty("BackupCode").GetInt32();
 
-		shell = NewGame(server);
+		shell = TestGame.Home(server.Url);
 		Assert.Contains("（エラー110）", Restore(shell, "abc"));
 		Assert.Contains("（エラー110）", Restore(shell, "1000"));
 		Assert.Contains("（エラー112）", Restore(shell, "999999"));
@@ -88,7 +79,7 @@ public class InformationSettingsSaveDataTests
 	[Fact]
 	public void WhatWasSavedBeforeARestartIsThereAfterIt()
 	{
-		Shell shell = NewGame(server);
+		Shell shell = TestGame.Home(server.Url);
 		Assert.Contains("schoolNameTxt: 青葉高校", shell.Run("Setting.settingWindow", "input Setting.teamNameTxt 青葉", "Setting.changeTeamName"));
 		shell.Run("Setting.changeTeamColor 2", "input Setting.bgmSldr 0.3", "Setting.changeBgm", "Setting.closeWindow", "Main.CreateNewItem");
 		int items = ItemsOnTheGround();
@@ -108,7 +99,7 @@ public class InformationSettingsSaveDataTests
 	[Fact]
 	public void ASaveOfDataVersion1IsBroughtToVersion10AndTheGamePlaysOn()
 	{
-		NewGame(server);
+		TestGame.Home(server.Url);
 		// data version 1 saved events up to No.45, items up to 130 (the 14th not yet the 登録チケット), no rank point and no pro team
 		List<Event> events = Main._eventData.Where(e => e.EventNo <= 45).ToList();
 		Point point = Main._itemData;

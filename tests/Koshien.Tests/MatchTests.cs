@@ -14,8 +14,7 @@ public class MatchTests
 	/// so far of its tournament; no stop at chances or pinches.</summary>
 	Shell GameWeek(int scheduleIndex = 12, int gameWin = 0)
 	{
-		TestGame.NewDataFolder();
-		TestGame.Start(server.Url).TapThrough("EventWindow");
+		TestGame.Home(server.Url);
 		Main._team.ScheduleIndex = scheduleIndex;
 		Main._team.GameWin = gameWin;
 		Main._team.EventEnd = 0;

@@ -13,9 +13,7 @@ public class PracticeWeekTests
 	[Fact]
 	public void APracticeWeekAdvancesTheWeekAndPlayersGrowAndSoDoesTheWeekAfterTheTutorial()
 	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
+		Shell shell = TestGame.Home(server.Url);
 		shell.Run("Main.tap_Practice");
 		shell.TapThrough("EventWindow");
 		float[] before = Main._team.Players.Select(Status).ToArray();

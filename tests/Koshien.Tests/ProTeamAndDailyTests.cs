@@ -23,8 +23,7 @@ public class ProTeamAndDailyTests
 	/// <summary>A game past its tutorial whose pro team holds ten players, saved before the game starts again.</summary>
 	Shell StartWithProTeam(System.Action<ProTeam> prepare)
 	{
-		TestGame.NewDataFolder();
-		TestGame.Start(server.Url).TapThrough("EventWindow");
+		TestGame.Home(server.Url);
 		Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
 		prepare(Main._proTeam);
 		SaveData.SetClass("proTeam", Main._proTeam);
@@ -35,9 +34,7 @@ public class ProTeamAndDailyTests
 	[Fact]
 	public void ASixCharacterUserIDIsPostedAndShownAndAShorterOneIsRefused()
 	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
+		Shell shell = TestGame.Home(server.Url);
 		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_UserID", "input Versus.userIDIF abcde");
 		Assert.Contains("messageTxt: ユーザーIDは6文字以上で入力してください。", shell.Run("Versus.insertUserID"));
 		Assert.Contains("\"UserID\":\"\"", Post("getTeam.php", "teamID", Main._team.TeamID));

@@ -12,8 +12,7 @@ public class ScoutingAndDraftTests
 	/// <summary>Plays the tutorial, changes the saved team as the weeks would have, and starts the game again.</summary>
 	Shell StartAfterTutorial(Action<Team> prepare)
 	{
-		TestGame.NewDataFolder();
-		TestGame.Start(server.Url).TapThrough("EventWindow");
+		TestGame.Home(server.Url);
 		prepare(Main._team);
 		SaveData.SetClass<Team>("team", Main._team);
 		SaveData.Save();

@@ -12,9 +12,7 @@ public class TeamAndOrderTests
 	/// <summary>A new game at the home screen with the team list open (its tutorial read).</summary>
 	Shell OpenTeam()
 	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
+		Shell shell = TestGame.Home(server.Url);
 		shell.Run("Main.tap_Team");
 		shell.TapThrough("EventWindow");
 		return shell;

@@ -86,6 +86,15 @@ public static class TestGame
 		return new Shell(TextWriter.Null);
 	}
 
+	/// <summary>A new game on a fresh data folder, played through the tutorial to the home screen.</summary>
+	public static Shell Home(string server)
+	{
+		NewDataFolder();
+		Shell shell = Start(server);
+		shell.TapThrough("EventWindow");
+		return shell;
+	}
+
 	/// <summary>Taps a window's tap_Message until no window of that type is left (at most 100 taps).</summary>
 	public static string TapThrough(this Shell shell, string window)
 	{

@@ -10,15 +10,6 @@ public class VideoAndShareTests
 	readonly ServerFixture server;
 	public VideoAndShareTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>A new game played through the tutorial to the home screen.</summary>
-	Shell Home()
-	{
-		TestGame.NewDataFolder();
-		Shell shell = TestGame.Start(server.Url);
-		shell.TapThrough("EventWindow");
-		return shell;
-	}
-
 	/// <summary>Runs a line and returns what it printed to the console (the share sheet, an opened URL).</summary>
 	static string Printed(Shell shell, string line)
 	{
@@ -36,7 +27,7 @@ public class VideoAndShareTests
 	[Fact]
 	public void TheHomeVideoWatchedToItsEndGives300CoinsAndSavesThem()
 	{
-		Shell shell = Home();
+		Shell shell = TestGame.Home(server.Url);
 		uint coin = Main._coin.Value;
 		Assert.Contains("messageTxt: 動画視聴ボーナスの300Pを受け取りました。", shell.Run("Main.startMovie"));
 		string screen = shell.Run("click ComfirmWindow.rightBtn");
@@ -49,7 +40,7 @@ public class VideoAndShareTests
 	[Fact]
 	public void ShareWritesTheScreenshotAndHandsItsPathToTheShareSheet()
 	{
-		Shell shell = Home();
+		Shell shell = TestGame.Home(server.Url);
 		string image = Path.Combine(Application.persistentDataPath, "image.png");
 		string printed = Printed(shell, "Main.tap_ShareBtn");
 		Assert.True(File.Exists(image));
@@ -60,7 +51,7 @@ public class VideoAndShareTests
 	[Fact]
 	public void TheReviewEventRemembersAReviewSoTheGameAsksNoMore()
 	{
-		Home();
+		TestGame.Home(server.Url);
 		Main._team.Events.Add(Main._eventData.Find(e => e.EventNo == 48));
 		Main._team.EventEnd = 0;
 		SaveData.SetClass("team", Main._team);
