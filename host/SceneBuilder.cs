@@ -260,8 +260,6 @@ public class SceneBuilder
 		return o;
 	}
 
-	static readonly Dictionary<Type, object> assets = new Dictionary<Type, object>();
-
 	/// <summary>Master data: src/Assets/Data/&lt;Type&gt;.json, read as Unity reads the asset.</summary>
 	static object Asset(Type t)
 	{
