@@ -6,9 +6,44 @@ public class Player  {
 	}
 
 	public Player(Player player) {
-		foreach (System.Reflection.FieldInfo f in typeof(Player).GetFields()) {
-			f.SetValue(this, f.GetValue(player));
-		}
+		Id = player.Id;
+		Name = player.Name;
+		Year = player.Year;
+		Draft = player.Draft;
+		State = player.State;
+		Hand = player.Hand;
+		Bat = player.Bat;
+		Utility = player.Utility;
+		Posistion = player.Posistion;
+		Sequence = player.Sequence;
+		Personality = player.Personality;
+		PitcherType = player.PitcherType;
+		Speed = player.Speed;
+		Control = player.Control;
+		Breaking = player.Breaking;
+		Life = player.Life;
+		DecrementLife = player.DecrementLife;
+		MaxLife = player.MaxLife;
+		Contact = player.Contact;
+		Power = player.Power;
+		Run = player.Run;
+		Throwing = player.Throwing;
+		Defense = player.Defense;
+		Coop = player.Coop;
+		Efficacy = player.Efficacy;
+		Ability1 = player.Ability1;
+		Ability2 = player.Ability2;
+		Ability3 = player.Ability3;
+		BatsCount = player.BatsCount;
+		HitsCount = player.HitsCount;
+		HomerunCount = player.HomerunCount;
+		BPoint = player.BPoint;
+		PPoint = player.PPoint;
+		Practice = player.Practice;
+		Group = player.Group;
+		Book = player.Book;
+		Substitution = player.Substitution;
+		Memo = player.Memo;
 	}
 
 	public object Clone() {

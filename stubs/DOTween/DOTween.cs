@@ -29,8 +29,7 @@ namespace DG.Tweening
 		internal Action<float> apply;
 		internal Action begin;
 		internal TweenCallback onComplete;
-		internal bool started, killed;
-		internal object target;
+		internal bool started;
 		internal Action from;
 
 		internal Tween() { DOTween.Add(this); }
@@ -38,7 +37,6 @@ namespace DG.Tweening
 		/// <summary>Moves the tween on by dt seconds; true when it has ended.</summary>
 		internal bool Advance(float dt)
 		{
-			if (killed) return true;
 			if (delay > 0) { delay -= dt; if (delay > 0) return false; dt = -delay; delay = 0; }
 			if (!started) { started = true; begin?.Invoke(); }
 			elapsed += dt;
@@ -54,9 +52,7 @@ namespace DG.Tweening
 			return false;
 		}
 
-		internal bool Finite { get { return loops >= 0 && !killed; } }
-		public void Kill(bool complete = false) { if (complete) apply(1f); killed = true; }
-		public Tween Play() { return this; }
+		internal bool Finite { get { return loops >= 0; } }
 	}
 
 	public class Tweener : Tween { }
@@ -78,7 +74,6 @@ namespace DG.Tweening
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 		/// <summary>Jumps to the given value now and tweens back to where the target was.</summary>
 		public static T From<T>(this T t) where T : Tweener { t.begin?.Invoke(); t.begin = null; t.from?.Invoke(); return t; }
-		public static T SetAutoKill<T>(this T t, bool autoKill) where T : Tween { return t; }
 	}
 
 	public static class DOTween
@@ -117,29 +112,15 @@ namespace DG.Tweening
 		{
 			return Make(() => getter(), v => setter(v), endValue, duration, (a, b, p) => (int)Math.Round(a + (b - a) * p));
 		}
-
-		public static TweenerCore<float, float, object> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-		{
-			return Make(() => getter(), v => setter(v), endValue, duration, (a, b, p) => a + (b - a) * p);
-		}
-
-		public static int Kill(object target, bool complete = false)
-		{
-			int n = 0;
-			foreach (Tween t in tweens.Where(t => t.target == target)) { t.Kill(complete); n++; }
-			return n;
-		}
 	}
 
 	public static class ShortcutExtensions
 	{
 		static Vector3 Lerp(Vector3 a, Vector3 b, float p) { return a + (b - a) * p; }
 
-		static Tweener Bind(Transform target, Tweener t) { t.target = target; return t; }
-
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
 		{
-			return Bind(target, DOTween.Make(() => target.localScale, v => target.localScale = v, endValue, duration, Lerp));
+			return DOTween.Make(() => target.localScale, v => target.localScale = v, endValue, duration, Lerp);
 		}
 		public static Tweener DOScale(this Transform target, float endValue, float duration)
 		{
@@ -147,24 +128,22 @@ namespace DG.Tweening
 		}
 		public static Tweener DOScaleX(this Transform target, float endValue, float duration)
 		{
-			return Bind(target, DOTween.Make(() => target.localScale.x, v => target.localScale = new Vector3(v, target.localScale.y, target.localScale.z), endValue, duration, (a, b, p) => a + (b - a) * p));
+			return DOTween.Make(() => target.localScale.x, v => target.localScale = new Vector3(v, target.localScale.y, target.localScale.z), endValue, duration, (a, b, p) => a + (b - a) * p);
 		}
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
-			return Bind(target, DOTween.Make(() => target.position, v => target.position = v, endValue, duration, Lerp));
+			return DOTween.Make(() => target.position, v => target.position = v, endValue, duration, Lerp);
 		}
 		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
 		{
-			return Bind(target, DOTween.Make(() => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, (a, b, p) => a + (b - a) * p));
+			return DOTween.Make(() => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, (a, b, p) => a + (b - a) * p);
 		}
 
 		/// <summary>Types the new text letter by letter over the duration.</summary>
 		public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
 		{
-			Tweener t = DOTween.Make(() => string.Empty, v => target.text = v, endValue ?? string.Empty, duration,
+			return DOTween.Make(() => string.Empty, v => target.text = v, endValue ?? string.Empty, duration,
 				(a, b, p) => b.Substring(0, (int)Math.Round(b.Length * p)));
-			t.target = target;
-			return t;
 		}
 	}
 }

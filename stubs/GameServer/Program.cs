@@ -264,7 +264,7 @@ public static class Program {
 		if (others.Count == 0)
 			return "[]";
 		List<object> answer = new List<object>();
-		int count = level == 1 ? 3 : level == 2 ? 7 : level == 3 ? 8 : level + 1;	// TeamData.getDailyTeamIndex
+		int count = level == 1 ? 3 : level == 2 ? 7 : level == 3 ? 8 : 0;	// TeamData.getDailyTeamIndex
 		for (int i = 0; i < count; i++) {
 			ProRecord pro = others[i % others.Count];
 			answer.Add(new {
@@ -295,8 +295,6 @@ public static class Program {
 		}
 		if (proTeam == null)
 			return string.Empty;
-		if (proTeam.ContainsKey("players"))		// すでに Team の形
-			return pro.TeamData;
 		int teamRank = proTeam["teamRank"]?.GetValue<int>() ?? 0;
 		JsonObject team = new JsonObject {
 			["teamID"] = pro.TeamID,

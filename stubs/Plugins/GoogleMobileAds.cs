@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plug-in: there is no ad network; a requested ad is loaded
-// at once and, when shown, raises its rewarded and closed events.
+// at once and, when shown, raises its event: a video its rewarded event, an interstitial its closed one.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -12,18 +12,13 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type = "coin";
-		public double Amount = 1;
-	}
+	public class Reward : EventArgs { }
 
 	public class RewardBasedVideoAd
 	{
 		public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
 		int loaded;
 		public event EventHandler<Reward> OnAdRewarded;
-		public event EventHandler<EventArgs> OnAdClosed;
 
 		/// <summary>Loads one video, and one more to follow the one loaded.</summary>
 		public void LoadAd(AdRequest request, string adUnitId)
@@ -36,7 +31,6 @@ namespace GoogleMobileAds.Api
 			if (loaded == 0) return;
 			loaded--;
 			OnAdRewarded?.Invoke(this, new Reward());
-			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}
 
@@ -54,6 +48,5 @@ namespace GoogleMobileAds.Api
 			loaded = false;
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
-		public void Destroy() { loaded = false; }
 	}
 }

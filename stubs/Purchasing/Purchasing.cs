@@ -118,11 +118,13 @@ namespace UnityEngine.Purchasing
 			store.products = new ProductCollection {
 				all = builder.products.Select(d => new Product { definition = d, metadata = new ProductMetadata { localizedPriceString = "￥" + (price += 120) } }).ToArray()
 			};
-			bool done = false;
-			Engine.updaters.Add(() => {
-				if (!done) { done = true; listener.OnInitialized(store, store); }
+			Func<bool> hook = null;
+			hook = () => {
+				Engine.updaters.Remove(hook);
+				listener.OnInitialized(store, store);
 				return false;
-			});
+			};
+			Engine.updaters.Add(hook);
 		}
 
 		class Store : IStoreController, IExtensionProvider, IAppleExtensions

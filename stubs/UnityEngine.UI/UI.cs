@@ -36,14 +36,12 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public Material material;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
@@ -55,7 +53,6 @@ namespace UnityEngine.UI
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
 		public Image image;
 	}
 
@@ -92,10 +89,8 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public class SubmitEvent : UnityEvent<string> { }
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public SubmitEvent onValueChanged = new SubmitEvent();
 		public Text textComponent;
-		public Graphic placeholder;
 		string current = string.Empty;
 		public string text {
 			get { return current; }
@@ -108,7 +103,6 @@ namespace UnityEngine.UI
 		public RectTransform content;
 		public float verticalNormalizedPosition = 1f;
 		public float horizontalNormalizedPosition;
-		public Vector2 normalizedPosition;
 	}
 }
 
@@ -139,15 +133,11 @@ namespace UnityEngine.EventSystems
 		public GameObject pointerDrag;
 		public GameObject pointerEnter;
 		public Vector2 position;
-		public Vector2 delta;
 	}
 
 	public interface IEventSystemHandler { }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -187,7 +177,6 @@ namespace UnityEngine.SceneManagement
 
 		/// <summary>As in Unity, the scene changes at the start of the next frame.</summary>
 		public static void LoadScene(string sceneName) { pending = sceneName; }
-		public static void LoadScene(int sceneBuildIndex) { pending = sceneBuildIndex.ToString(); }
 		public static Scene GetActiveScene() { return new Scene { name = current }; }
 
 		internal static void LoadPending()

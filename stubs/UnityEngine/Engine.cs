@@ -22,7 +22,9 @@ namespace UnityEngine
 
 		/// <summary>Frame hooks of other stand-ins (DOTween); each returns true while it has finite work pending.</summary>
 		public static readonly List<Func<bool>> updaters = new List<Func<bool>>();
-		public static int frameCount;
+		/// <summary>What the frame hooks answered at the last Step: true while one has finite work pending.</summary>
+		static bool updatersPending;
+		static int frameCount;
 		/// <summary>Objects the host keeps out of the scene as prefabs: inactive, their copies active.</summary>
 		public static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
 
@@ -31,7 +33,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float time;
-			public float repeat;
 		}
 
 		public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
@@ -40,7 +41,7 @@ namespace UnityEngine
 		public static bool Busy {
 			get {
 				return coroutines.Any(c => !c.stopped && !c.finished) || invokes.Count > 0 || doomed.Count > 0
-					|| SceneManagement.SceneManager.pending != null || updaters.Any(u => u());
+					|| SceneManagement.SceneManager.pending != null || updatersPending;
 			}
 		}
 
@@ -120,7 +121,6 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = FrameTime;
 			Time.time += FrameTime;
-			Time.unscaledTime += FrameTime;
 			List<Component> live = new List<Component>();
 			foreach (GameObject root in roots.ToList()) Live(root, live);
 			foreach (Component c in live)
@@ -131,8 +131,8 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.stopped || co.finished);
 			foreach (Invocation inv in invokes.ToList()) {
 				if (inv.time > Time.time) continue;
-				if (inv.repeat >= 0) inv.time += Math.Max(inv.repeat, FrameTime); else invokes.Remove(inv);
-				if (inv.target.destroyed) { invokes.Remove(inv); continue; }
+				invokes.Remove(inv);
+				if (inv.target.destroyed) continue;
 				MethodInfo m = FindMethod(inv.target.GetType(), inv.method);
 				try {
 					m.Invoke(inv.target, null);
@@ -140,7 +140,8 @@ namespace UnityEngine
 					Debug.LogException(e.InnerException);
 				}
 			}
-			foreach (Func<bool> u in updaters.ToList()) u();
+			updatersPending = false;
+			foreach (Func<bool> u in updaters.ToList()) updatersPending |= u();
 			foreach (Component c in live) Call(c, "LateUpdate");
 			foreach (KeyValuePair<Object, float> d in doomed.ToList()) {
 				if (d.Value > Time.time) continue;
@@ -252,19 +253,9 @@ namespace UnityEngine
 			co.finished = true;
 		}
 
-		internal static void Invoke(MonoBehaviour target, string method, float time, float repeat)
+		internal static void Invoke(MonoBehaviour target, string method, float time)
 		{
-			invokes.Add(new Invocation { target = target, method = method, time = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == (object)target && i.method == method);
+			invokes.Add(new Invocation { target = target, method = method, time = Time.time + time });
 		}
 
 		/// <summary>Instantiate: copies the object and its children; references into the copied tree are re-pointed.</summary>
@@ -353,9 +344,5 @@ namespace UnityEngine
 		public static float deltaTime = Engine.FrameTime;
 		public static float fixedDeltaTime = Engine.FrameTime;
 		public static float time;
-		public static float unscaledTime;
-		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 }

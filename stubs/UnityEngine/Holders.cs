@@ -14,13 +14,11 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material;
-		public Material sharedMaterial;
 		public bool enabled = true;
 	}
 
 	public class Light : Behaviour
 	{
-		public float intensity = 1f;
 		public Color color = Color.white;
 	}
 
@@ -37,11 +35,7 @@ namespace UnityEngine
 
 		public static int StringToHash(string name) { return name.GetHashCode(); }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { state = StringToHash(stateName); }
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { state = stateNameHash; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { fullPathHash = state }; }
@@ -51,7 +45,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1f;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -76,7 +69,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}

@@ -34,11 +34,6 @@ namespace UnityEngine
 			return JsonConvert.DeserializeObject(json, type, settings);
 		}
 
-		public static void FromJsonOverwrite(string json, object target)
-		{
-			JsonConvert.PopulateObject(json, target, settings);
-		}
-
 		class FieldResolver : DefaultContractResolver
 		{
 			protected override System.Collections.Generic.List<MemberInfo> GetSerializableMembers(Type type)

@@ -113,25 +113,15 @@ namespace UnityEngine
 			if (before != activeInHierarchy) Engine.ActiveChanged(this, !before);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c)); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return Engine.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
-		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t) { return Engine.Attach(this, t); }
 
 		public static GameObject Find(string name)
 		{
 			return Engine.roots.SelectMany(Engine.Tree).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			return Engine.roots.SelectMany(Engine.Tree).FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 		}
 	}
 
@@ -145,9 +135,6 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return owner.GetComponent(t); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return owner.tag == t; }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -158,7 +145,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Vector3 localEulerAngles;
 		public Quaternion rotation = Quaternion.identity;
-		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent {
 			get { return parentTransform; }
@@ -172,8 +158,6 @@ namespace UnityEngine
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
 		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-		public Vector3 lossyScale { get { return localScale; } }
-		public Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -188,31 +172,15 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 			if (before != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !before);
 		}
-		public void SetAsLastSibling() { MoveTo(-1); }
-		public void SetAsFirstSibling() { MoveTo(0); }
-		public void SetSiblingIndex(int index) { MoveTo(index); }
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-		void MoveTo(int index)
-		{
-			if (parentTransform == null) return;
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(index < 0 || index > list.Count ? list.Count : index, this);
-		}
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 		public void LookAt(Transform target) { }
 		public void LookAt(Vector3 target) { }
-		public void Rotate(Vector3 angles) { localEulerAngles += angles; }
-		public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
-		public void Translate(Vector3 v) { localPosition += v; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta;
-		public Vector2 anchoredPosition;
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 	}
 
 	public class Behaviour : Component
@@ -226,7 +194,6 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -241,12 +208,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 	}
 
 	public class ScriptableObject : Object
@@ -273,23 +235,12 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class CreateAssetMenuAttribute : Attribute
-	{
-		public string fileName;
-		public string menuName;
-	}
+	public sealed class CreateAssetMenuAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

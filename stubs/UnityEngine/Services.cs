@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine services: Debug, Application, PlayerPrefs (a file in the data
-// folder), SystemInfo, QualitySettings, Resources, Input, Physics, Screen.
+// folder), SystemInfo, QualitySettings, Resources, Input, Physics.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,8 +46,6 @@ namespace UnityEngine
 			File.WriteAllBytes(Path.Combine(persistentDataPath, fileName), Convert.FromBase64String(
 				"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/x8AAwMCAO+ip1sAAAAASUVORK5CYII="));
 		}
-
-		public static void Quit() { }
 	}
 
 	public static class PlayerPrefs
@@ -124,11 +122,5 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-	}
-
-	public static class Screen
-	{
-		public static int width = 750;
-		public static int height = 1334;
 	}
 }

@@ -9,12 +9,7 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -44,7 +39,6 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
-		public static Quaternion Euler(float x, float y, float z) { return identity; }
 	}
 
 	public struct Color
@@ -52,9 +46,7 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 
@@ -64,37 +56,20 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-		public static float Abs(float v) { return Math.Abs(v); }
 		public static int Abs(int v) { return Math.Abs(v); }
-		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
-		public static int Max(int a, int b) { return Math.Max(a, b); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
-		public static int Min(int a, int b) { return Math.Min(a, b); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
+		static readonly System.Random rng = new System.Random();
 
-		/// <summary>Seeds the generator (Unity's Random.InitState).</summary>
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 		/// <summary>int: min inclusive, max exclusive (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		/// <summary>float: both ends inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }

@@ -11,16 +11,14 @@ public class FacilityShopTests
 	readonly ServerFixture server;
 	public FacilityShopTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>Two sports drinks and a tired first player, saved before the game starts again.</summary>
-	Shell HomeWithDrinks()
+	/// <summary>Two sports drinks and a tired first player (and what more changes), saved before the game starts again.</summary>
+	Shell HomeWithDrinks(System.Action more = null)
 	{
-		TestGame.Home(server.Url);
-		Main._itemData.Item[0].Num = 2;
-		SaveData.SetClass("point", Main._itemData);
-		Main._team.Players[0].Life = 0;
-		SaveData.SetClass("team", Main._team);
-		SaveData.Save();
-		return TestGame.Start(server.Url);
+		return TestGame.Restart(server.Url, () => {
+			Main._itemData.Item[0].Num = 2;
+			Main._team.Players[0].Life = 0;
+			more?.Invoke();
+		});
 	}
 
 	[Fact]
@@ -42,10 +40,7 @@ public class FacilityShopTests
 	[Fact]
 	public void WhileAMatchIsSuspendedNoItemIsUsed()
 	{
-		HomeWithDrinks();
-		SaveData.SetList("changePlayerLog", new List<Team> { new Team(Main._team) });
-		SaveData.Save();
-		Shell shell = TestGame.Start(server.Url);
+		Shell shell = HomeWithDrinks(() => SaveData.SetList("changePlayerLog", new List<Team> { new Team(Main._team) }));
 		shell.Run("Main.tap_Facility", "click ConsumeItem#1.btn");
 		Assert.Contains("現在、試合を中断しています。", Shell.Screen());
 		Assert.DoesNotContain("selectItemNameTxt", shell.Run("click ComfirmWindow.rightBtn"));
@@ -56,8 +51,7 @@ public class FacilityShopTests
 	[Fact]
 	public void BuyingWithCoinsLowersThemByThePriceAndTooFewCoinsBuyNothing()
 	{
-		Shell shell = TestGame.Home(server.Url);
-		shell.Run("Main.startMovie", "click ComfirmWindow.rightBtn");
+		Shell shell = TestGame.Restart(server.Url, () => Main._itemData.Coin = 300);
 		Assert.Equal(300u, Main._coin.Value);
 		shell.Run("Main.tap_Shop", "click ConsumeItem#1.btn", "click ComfirmWindow.rightBtn");
 		Assert.Equal(200u, Main._coin.Value);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -15,12 +14,7 @@ public class InformationSettingsSaveDataTests
 	/// <summary>A new game saved at 6月2週 and started again: past the tutorial, the start gives the team its ID.</summary>
 	static Shell StartPastTheTutorial(ServerFixture server)
 	{
-		TestGame.Home(server.Url);
-		Team team = SaveData.GetClass<Team>("team", null);
-		team.ScheduleIndex = 9;
-		SaveData.SetClass("team", team);
-		SaveData.Save();
-		return TestGame.Start(server.Url);
+		return TestGame.Restart(server.Url, () => Main._team.ScheduleIndex = 9);
 	}
 
 	static GameObject ReceiveButton() { return ((Main)Shell.Find("Main")).recieveBtn; }
@@ -60,9 +54,7 @@ public class InformationSettingsSaveDataTests
 		string teamID = Main._team.TeamID;
 		shell.Run("Setting.settingWindow", "input Setting.teamNameTxt 青葉", "Setting.changeTeamName", "Setting.closeWindow", "Main.tap_DetaSendBtn");
 		Assert.Contains("messageTxt: データを送信しました。", shell.Run("click ComfirmWindow.rightBtn"));
-		HttpResponseMessage answer = new HttpClient().PostAsync(server.Url + "/koshien/getTeam.php",
-			new FormUrlEncodedContent(new Dictionary<string, string> { { "teamID", teamID } })).Result;
-		int code = JsonDocument.Parse(answer.Content.ReadAsStringAsync().Result).RootElement.GetProperty("BackupCode").GetInt32();
+		int code = JsonDocument.Parse(server.Post("getTeam.php", "teamID", teamID)).RootElement.GetProperty("BackupCode").GetInt32();
 
 		shell = TestGame.Home(server.Url);
 		Assert.Contains("（エラー110）", Restore(shell, "abc"));
@@ -99,21 +91,15 @@ public class InformationSettingsSaveDataTests
 	[Fact]
 	public void ASaveOfDataVersion1IsBroughtToVersion10AndTheGamePlaysOn()
 	{
-		TestGame.Home(server.Url);
 		// data version 1 saved events up to No.45, items up to 130 (the 14th not yet the 登録チケット), no rank point and no pro team
-		List<Event> events = Main._eventData.Where(e => e.EventNo <= 45).ToList();
-		Point point = Main._itemData;
-		point.Item.RemoveAll(i => int.Parse(i.Id) > 130);
-		point.Item[13].Name = "ドラフトチケット";
-		Main._team.RankPoint = 0;
-		SaveData.SetList("event", events);
-		SaveData.SetClass("point", point);
-		SaveData.SetClass("team", Main._team);
-		SaveData.Remove("proTeam");
-		SaveData.Save();
-		PlayerPrefs.SetInt("dataVersion", 1);
-
-		Shell shell = TestGame.Start(server.Url);
+		Shell shell = TestGame.Restart(server.Url, () => {
+			SaveData.SetList("event", Main._eventData.Where(e => e.EventNo <= 45).ToList());
+			Main._itemData.Item.RemoveAll(i => int.Parse(i.Id) > 130);
+			Main._itemData.Item[13].Name = "ドラフトチケット";
+			Main._team.RankPoint = 0;
+			SaveData.Remove("proTeam");
+			PlayerPrefs.SetInt("dataVersion", 1);
+		});
 		Assert.Equal(10, PlayerPrefs.GetInt("dataVersion", 0));
 		Assert.Equal(Enumerable.Range(0, 54), Main._eventData.Select(e => e.EventNo));
 		Assert.Equal(new[] { "登録チケット", "野手専念のススメ", "みなみの湯入浴券", "デイリーチケット" }, Main._itemData.Item.Skip(13).Select(i => i.Name));

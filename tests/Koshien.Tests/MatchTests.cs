@@ -14,16 +14,13 @@ public class MatchTests
 	/// so far of its tournament; no stop at chances or pinches.</summary>
 	Shell GameWeek(int scheduleIndex = 12, int gameWin = 0)
 	{
-		TestGame.Home(server.Url);
-		Main._team.ScheduleIndex = scheduleIndex;
-		Main._team.GameWin = gameWin;
-		Main._team.EventEnd = 0;
-		SaveData.SetClass("team", Main._team);
-		SaveData.Save();
-		PlayerPrefs.SetInt("chanceTgl", 0);
-		PlayerPrefs.SetInt("pinchTgl", 0);
-		PlayerPrefs.Save();
-		Shell shell = TestGame.Start(server.Url);
+		Shell shell = TestGame.Restart(server.Url, () => {
+			Main._team.ScheduleIndex = scheduleIndex;
+			Main._team.GameWin = gameWin;
+			Main._team.EventEnd = 0;
+			PlayerPrefs.SetInt("chanceTgl", 0);
+			PlayerPrefs.SetInt("pinchTgl", 0);
+		});
 		shell.TapThrough("EventWindow");
 		return shell;
 	}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -11,24 +10,14 @@ public class ProTeamAndDailyTests
 	readonly ServerFixture server;
 	public ProTeamAndDailyTests(ServerFixture server) { this.server = server; }
 
-	/// <summary>Posts a form to the server stand-in as a game would and returns the answer.</summary>
-	string Post(string path, params string[] fields)
-	{
-		Dictionary<string, string> form = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		using HttpClient client = new HttpClient();
-		return client.PostAsync(server.Url + "/koshien/" + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	/// <summary>A game past its tutorial whose pro team holds ten players, saved before the game starts again.</summary>
 	Shell StartWithProTeam(System.Action<ProTeam> prepare)
 	{
-		TestGame.Home(server.Url);
-		Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
-		prepare(Main._proTeam);
-		SaveData.SetClass("proTeam", Main._proTeam);
-		SaveData.Save();
-		return TestGame.Start(server.Url);
+		return TestGame.Restart(server.Url, () => {
+			Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
+			prepare(Main._proTeam);
+			SaveData.SetClass("proTeam", Main._proTeam);
+		});
 	}
 
 	[Fact]
@@ -37,12 +26,12 @@ public class ProTeamAndDailyTests
 		Shell shell = TestGame.Home(server.Url);
 		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_UserID", "input Versus.userIDIF abcde");
 		Assert.Contains("messageTxt: ユーザーIDは6文字以上で入力してください。", shell.Run("Versus.insertUserID"));
-		Assert.Contains("\"UserID\":\"\"", Post("getTeam.php", "teamID", Main._team.TeamID));
+		Assert.Contains("\"UserID\":\"\"", server.Post("getTeam.php", "teamID", Main._team.TeamID));
 
 		string screen = shell.Run("click ComfirmWindow.rightBtn", "input Versus.userIDIF abcdef", "Versus.insertUserID");
 		Assert.Contains("messageTxt: 更新しました。", screen);
 		Assert.Contains("userIDTxt: abcdef", screen);
-		Assert.Contains("\"UserID\":\"abcdef\"", Post("getTeam.php", "teamID", Main._team.TeamID));
+		Assert.Contains("\"UserID\":\"abcdef\"", server.Post("getTeam.php", "teamID", Main._team.TeamID));
 	}
 
 	[Fact]
@@ -51,7 +40,7 @@ public class ProTeamAndDailyTests
 		Shell shell = StartWithProTeam(pro => { });
 		string proTeam = TeamData.data2Json(Main._proTeam);
 		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
-			Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", proTeam);
+			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", proTeam);
 		string screen = shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
 		Assert.Contains("tournamentTitleTxt: デイリーチャレンジ（初級）", screen);
 		Assert.Contains("teamName0: " + Main._team.TeamName + "高校OB\nteamName1: 明訓高校OB\nteamName2: 白新高校OB\nteamName3: 青葉学園OB", screen);
@@ -105,7 +94,7 @@ public class ProTeamAndDailyTests
 		ProTeam weak = new ProTeam(Main._proTeam);
 		weak.ProPlayers.ForEach(p => abilities(p, 1));
 		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
-			Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
+			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
 		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
 		Assert.Contains("DateTxt: デイリーチャレンジ（初級） 1回戦", shell.Run("Versus.goGame", "Game.tap_GameBtn", "Game.tap_speedSkip"));
 		Game game = (Game)Shell.Find("Game");

@@ -12,11 +12,7 @@ public class ScoutingAndDraftTests
 	/// <summary>Plays the tutorial, changes the saved team as the weeks would have, and starts the game again.</summary>
 	Shell StartAfterTutorial(Action<Team> prepare)
 	{
-		TestGame.Home(server.Url);
-		prepare(Main._team);
-		SaveData.SetClass<Team>("team", Main._team);
-		SaveData.Save();
-		Shell shell = TestGame.Start(server.Url);
+		Shell shell = TestGame.Restart(server.Url, () => prepare(Main._team));
 		shell.TapThrough("EventWindow");
 		return shell;
 	}

@@ -19,8 +19,8 @@ public class StartTests
 		Assert.Contains("weekTxt: 4月2週", screen);
 		Assert.Contains("yearTxt: 就任1年目", screen);
 		Assert.Contains("teamRankTxt: ふつう", screen);
-		Assert.Contains("coinTxt: ", screen);
-		Assert.Contains("diaTxt: ", screen);
+		Assert.Contains("coinTxt: 0", screen);
+		Assert.Contains("diaTxt: 0", screen);
 		Assert.Equal(24, Main._team.Players.Count);
 		Assert.DoesNotContain("error_netTxt", screen);
 	}

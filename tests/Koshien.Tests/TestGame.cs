@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -33,6 +34,15 @@ public class ServerFixture : IDisposable
 		Url = "http://127.0.0.1:" + port;
 	}
 
+	/// <summary>Posts a form to the server stand-in (/koshien/path) as the game would and returns the answer.</summary>
+	public string Post(string path, params string[] fields)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+		using HttpClient client = new HttpClient();
+		return client.PostAsync(Url + "/koshien/" + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+	}
+
 	public void Dispose()
 	{
 		server.Kill();
@@ -43,14 +53,13 @@ public class ServerFixture : IDisposable
 public static class TestGame
 {
 	/// <summary>A new empty data folder, as on a fresh install.</summary>
-	public static string NewDataFolder()
+	public static void NewDataFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "koshien-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("KOSHIEN_DATA", dir);
 		PlayerPrefs.Reload();
 		typeof(SaveData).GetField("saveDictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return dir;
 	}
 
 	/// <summary>Quits the app: every static of the game and the engine back to its start, the saved files kept.</summary>
@@ -93,6 +102,17 @@ public static class TestGame
 		Shell shell = Start(server);
 		shell.TapThrough("EventWindow");
 		return shell;
+	}
+
+	/// <summary>A new game at the home screen, changed as play would have changed it, its team and points saved, started again.</summary>
+	public static Shell Restart(string server, Action change)
+	{
+		Home(server);
+		change();
+		SaveData.SetClass("team", Main._team);
+		SaveData.SetClass("point", Main._itemData);
+		SaveData.Save();
+		return Start(server);
 	}
 
 	/// <summary>Taps a window's tap_Message until no window of that type is left (at most 100 taps).</summary>

@@ -51,12 +51,10 @@ public class VideoAndShareTests
 	[Fact]
 	public void TheReviewEventRemembersAReviewSoTheGameAsksNoMore()
 	{
-		TestGame.Home(server.Url);
-		Main._team.Events.Add(Main._eventData.Find(e => e.EventNo == 48));
-		Main._team.EventEnd = 0;
-		SaveData.SetClass("team", Main._team);
-		SaveData.Save();
-		Shell shell = TestGame.Start(server.Url);
+		Shell shell = TestGame.Restart(server.Url, () => {
+			Main._team.Events.Add(Main._eventData.Find(e => e.EventNo == 48));
+			Main._team.EventEnd = 0;
+		});
 		Assert.Contains("messageTxt: レビューしてくれませんか？", shell.TapThrough("EventWindow"));
 		Assert.Contains("open: market://details?id=net.selterix.koshien", Printed(shell, "click ComfirmWindow.rightBtn"));
 		Assert.Equal(1, PlayerPrefs.GetInt("review", 0));
