@@ -1099,7 +1099,6 @@ public class TeamData : MonoBehaviour {
 				battingOrder += p.Throwing;
 				battingOrder += p.Defense;
 				battingOrder += p.Coop;
-				battingOrder = battingOrder / 6;
 			}
 		}
 		
@@ -1111,8 +1110,8 @@ public class TeamData : MonoBehaviour {
 
 		//全体平均
 		float total = 0;
-		if (Players.Count >= 10)
-			total = (pitcher + (batter + spd + tech + coop) / 4 + battingOrder / num) / 3; 
+		if (num > 0)
+			total = (pitcher + (batter + spd + tech + coop) / 4 + battingOrder / 6 / num) / 3; 
 		else
 			total = (pitcher + (batter + spd + tech + coop) / 4) / 2;
 		
@@ -1486,7 +1485,7 @@ public class TeamData : MonoBehaviour {
 		//背番号修正
 		bool check = false;
 		for (int i=0; i<Main._team.Players.Count-1; i++) {
-			if (Main._team.Players[0].Sequence == 1 && Main._team.Players [i].Sequence + 1 != Main._team.Players [i + 1].Sequence) {
+			if (Main._team.Players[0].Sequence != 1 || Main._team.Players [i].Sequence + 1 != Main._team.Players [i + 1].Sequence) {
 				check = true;
 				break;
 			}

@@ -449,7 +449,7 @@ public class Game : MonoBehaviour
         {
             count = 18;
         }
-		bool isWinter = (Main._month.Value <= 7 && Main._month.Value >= 8);
+		bool isSummer = (Main._month.Value >= 7 && Main._month.Value <= 8);
 		int[] ArrPosition = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
 		int[] randomPosition = ArrPosition.OrderBy(i => Guid.NewGuid()).ToArray();
 		int teamRank = Mathf.Clamp(Main._team.GameWin, 1, 5);
@@ -513,7 +513,7 @@ public class Game : MonoBehaviour
 		enemy.Players = new List<Player>();
 		for (int j = 0; j < count; j++)
 		{
-			enemy.Players.Add(TeamData.insertEnemyPlayer(isWinter, teamRank, j, j < 9 ? randomPosition[j] : 0, enemy.Players));
+			enemy.Players.Add(TeamData.insertEnemyPlayer(isSummer, teamRank, j, j < 9 ? randomPosition[j] : 0, enemy.Players));
 		}
         enemy.ScoutPlayers = new List<Player>();
         enemy.RetirePlayers = new List<Player>();
@@ -2365,7 +2365,7 @@ public class Game : MonoBehaviour
 					{
 						for (int i = 0; i < botTeam.Players.Count; i++)
 						{
-							botTeam.Players[i].Life += botTeam.Players[i].MaxLife * 0.15f;
+							botTeam.Players[i].Life += botTeam.Players[i].MaxLife * 0.5f;
 							botTeam.Players[i].Life = Mathf.Clamp(botTeam.Players[i].Life, 0, botTeam.Players[i].MaxLife);
 							for (int j = 0; j < initBotTeam.Players.Count; j++)
 							{

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
-// The game's data classes: Player rows.
+// The game's data classes: Player rows, and the team's scores (TeamData.calcTeamScore).
 [Collection("game")]
 public class DataTests
 {
@@ -15,5 +17,16 @@ public class DataTests
 		Assert.Equal(90f, p.MaxLife);
 		Assert.Equal(3, p.Ability3);
 		Assert.Null(Player.Get(row + ",9"));
+	}
+
+	[Fact]
+	public void TeamScoreAveragesTheBenchOnceAndLeavesItOutWhenThereIsNone()
+	{
+		// no pitcher, every field ability 60: nine starters and two bench players, then nine starters and one in training
+		List<Player> team = Enumerable.Range(1, 11).Select(i => new Player { Sequence = i, Contact = 60, Power = 60, Run = 60, Throwing = 60, Defense = 60, Coop = 60 }).ToList();
+		Assert.Equal(new[] { 0, 60, 60, 60, 60, 40 }, TeamData.calcTeamScore(team));
+		team.RemoveAt(10);
+		team[9].Sequence = 19;
+		Assert.Equal(30, TeamData.calcTeamScore(team)[5]);
 	}
 }

@@ -89,14 +89,17 @@ public class InformationSettingsSaveDataTests
 	}
 
 	[Fact]
-	public void ASaveOfDataVersion1IsBroughtToVersion10AndTheGamePlaysOn()
+	public void ASaveOfDataVersion1IsBroughtToVersion10RepairedAndTheGamePlaysOn()
 	{
-		// data version 1 saved events up to No.45, items up to 130 (the 14th not yet the 登録チケット), no rank point and no pro team
+		// data version 1 saved events up to No.45, items up to 130 (the 14th not yet the 登録チケット), no rank point and no pro team;
+		// this save also has a practice time that is no number and player numbers from 2
 		Shell shell = TestGame.Restart(server.Url, () => {
 			SaveData.SetList("event", Main._eventData.Where(e => e.EventNo <= 45).ToList());
 			Main._itemData.Item.RemoveAll(i => int.Parse(i.Id) > 130);
 			Main._itemData.Item[13].Name = "ドラフトチケット";
 			Main._team.RankPoint = 0;
+			Main._team.PracticeTime = "abc";
+			Main._team.Players.ForEach(p => p.Sequence++);
 			SaveData.Remove("proTeam");
 			PlayerPrefs.SetInt("dataVersion", 1);
 		});
@@ -105,6 +108,8 @@ public class InformationSettingsSaveDataTests
 		Assert.Equal(new[] { "登録チケット", "野手専念のススメ", "みなみの湯入浴券", "デイリーチケット" }, Main._itemData.Item.Skip(13).Select(i => i.Name));
 		Assert.Equal(55, Main._team.RankPoint);
 		Assert.True(SaveData.ContainsKey("proTeam"));
+		Assert.True(long.TryParse(SaveData.GetClass<Team>("team", null).PracticeTime, out _));
+		Assert.Equal(Enumerable.Range(1, 24), Main._team.Players.Select(p => p.Sequence));
 		Assert.Contains("weekTxt: 4月2週", Shell.Screen());
 		Assert.Contains("groundLevelTxt: Lv: 1", shell.Run("Main.tap_Practice"));
 	}

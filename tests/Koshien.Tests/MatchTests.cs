@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A match: played at skip speed to the game-set panel, and resumed after the app was quit mid-match.
+// A match: its order, played at skip speed to the game-set panel, and resumed after the app was quit mid-match.
 [Collection("game")]
 public class MatchTests
 {
@@ -66,12 +66,14 @@ public class MatchTests
 		Shell shell = GameWeek();
 		Assert.Equal(1, Main._team.GameWin);
 		Game game = PlayBall(shell);
+		bool weTop = game.topTeamName.text == Main._team.TeamName + "高校";
+		// in the summer tournament the opponents' third-years still play
+		Assert.Contains((weTop ? Game.botTeam : Game.topTeam).Players, p => (int)Main._year.Value - p.Year == 3);
 		List<GameLog> logs = RunUntil(l => game.gameSetPnl.activeSelf);
 		string screen = shell.Run("wait 3");
 		int[] runs = Runs(logs);
 		Assert.Equal(runs[0].ToString(), game.scoreBoardTop[11].text);
 		Assert.Equal(runs[1].ToString(), game.scoreBoardBot[11].text);
-		bool weTop = game.topTeamName.text == Main._team.TeamName + "高校";
 		int ours = runs[weTop ? 0 : 1], theirs = runs[weTop ? 1 : 0];
 		Assert.Contains("resultTopPointTxt: " + ours, screen);
 		Assert.Contains("resultBotPoinTxt: " + theirs, screen);
@@ -83,6 +85,18 @@ public class MatchTests
 		screen = shell.Run("Game.tap_Home");
 		Assert.Contains("weekTxt: 7月2週", screen);
 		Assert.Contains(ours > theirs ? "まずは初戦突破だね！" : "負けちゃった。", screen);
+	}
+
+	[Fact]
+	public void BeforeTheMatchATrainingPlayerPutInTheOrderLeavesEachBenchPlayerShownOnce()
+	{
+		Shell shell = GameWeek();
+		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn");
+		shell.TapThrough("EventWindow");
+		shell.Run("Game.tap_OrderBtn", "Order.tap_BenchBtn", "drag Seq20/00019 Seq3/00002", "Order.tap_OrderDecide", "Game.tap_OrderBtn");
+		List<Player> ours = (Game.topTeam.Players.Any(p => p.Id == "00019") ? Game.topTeam : Game.botTeam).Players;
+		Order order = (Order)Shell.Find("Order");
+		Assert.Equal(ours.Where(p => p.Sequence > 9 && p.Sequence <= 18).Select(p => p.Name).OrderBy(n => n), order.memberName.Skip(9).Take(9).Select(t => t.text).OrderBy(n => n));
 	}
 
 	[Fact]

@@ -80,31 +80,64 @@ public class ProTeamAndDailyTests
 		Assert.Equal(500, SaveData.GetClass<Point>("point", null).Coin);
 	}
 
-	[Fact]
-	public void AWonVersusMatchMovesDailyWinOnByOne()
+	static void Abilities(Player p, float v) { p.Control = p.Breaking = p.Contact = p.Power = p.Run = p.Throwing = p.Defense = v; }
+
+	/// <summary>The own pro team at the top of every ability (the opponents are made at the bottom): no stop at chances or pinches.</summary>
+	Shell StartWithStrongProTeam(System.Action<ProTeam> prepare)
 	{
-		// the own pro team at the top of every ability, the registered opponents at the bottom: the match is won
-		System.Action<Player, float> abilities = (p, v) => p.Control = p.Breaking = p.Contact = p.Power = p.Run = p.Throwing = p.Defense = v;
-		Shell shell = StartWithProTeam(pro => {
-			pro.ProPlayers.ForEach(p => abilities(p, 100));
+		return StartWithProTeam(pro => {
+			pro.ProPlayers.ForEach(p => Abilities(p, 100));
 			PlayerPrefs.SetInt("chanceTgl", 0);
 			PlayerPrefs.SetInt("pinchTgl", 0);
+			prepare(pro);
 			PlayerPrefs.Save();
 		});
-		ProTeam weak = new ProTeam(Main._proTeam);
-		weak.ProPlayers.ForEach(p => abilities(p, 1));
-		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
-			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
-		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
+	}
+
+	/// <summary>From the bracket into the match, played at skip speed to its end; returns the screen after it.</summary>
+	static string PlayTheDailyMatch(Shell shell)
+	{
 		Assert.Contains("DateTxt: デイリーチャレンジ（初級） 1回戦", shell.Run("Versus.goGame", "Game.tap_GameBtn", "Game.tap_speedSkip"));
 		Game game = (Game)Shell.Find("Game");
 		game.tap_animSkip();
 		for (int i = 0; i < 30 * 300 && !game.gameSetPnl.activeSelf; i++) Engine.Step();
-		Assert.Contains("resultTxt: デイリーチャレンジ / 決勝進出！", shell.Run("wait 3"));
+		return shell.Run("wait 3");
+	}
+
+	[Fact]
+	public void AWonVersusMatchMovesDailyWinOnByOne()
+	{
+		// the registered opponents at the bottom of every ability: the match is won
+		Shell shell = StartWithStrongProTeam(pro => { });
+		ProTeam weak = new ProTeam(Main._proTeam);
+		weak.ProPlayers.ForEach(p => Abilities(p, 1));
+		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
+			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
+		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
+		Assert.Contains("resultTxt: デイリーチャレンジ / 決勝進出！", PlayTheDailyMatch(shell));
 		Assert.Equal(1, Main._proTeam.DailyWin);
 
 		Assert.Contains("teamName1: 明訓高校OB", shell.Run("Game.tap_Home"));
 		Assert.Equal(Color.red, ((Versus)Shell.Find("Versus")).myLine[0].color);
 		Assert.Equal(1, SaveData.GetClass<ProTeam>("proTeam", null).DailyWin);
+	}
+
+	[Fact]
+	public void AWonRoundBattingSecondGivesTheTiredOwnTeamHalfItsStaminaBack()
+	{
+		// a challenge under way: the weak opponents and the own team, tired, in the bracket; the own team bats second
+		Shell shell = StartWithStrongProTeam(pro => {
+			pro.DailyLevel = 1; pro.DailyCount = 1;
+			ProTeam weak = new ProTeam(pro);
+			weak.ProPlayers.ForEach(p => Abilities(p, 1));
+			List<Team> bracket = new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" }.Select(name => { weak.TeamName = name; Team t = TeamData.proTeam2Team(weak); t.TopBot = TopBot.Middle; return t; }).ToList();
+			bracket.Add(TeamData.proTeam2Team(pro));
+			bracket[3].Players.ForEach(p => p.Life = p.MaxLife * 0.3f);
+			SaveData.SetList("versusPlayerLog", bracket);
+			PlayerPrefs.SetInt("topBot", 2);
+		});
+		shell.Run("click ComfirmWindow.rightBtn");
+		Assert.Contains("resultTxt: デイリーチャレンジ / 決勝進出！", PlayTheDailyMatch(shell));
+		Assert.All(SaveData.GetList<Team>("versusPlayerLog", null).Last().Players, p => Assert.True(p.Life >= p.MaxLife * 0.5f, p.Name + " " + p.Life + "/" + p.MaxLife));
 	}
 }

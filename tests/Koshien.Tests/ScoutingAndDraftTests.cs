@@ -35,17 +35,24 @@ public class ScoutingAndDraftTests
 		Assert.Equal(0, Main._itemData.Item[10].Num);
 	}
 
-	[Fact]
-	public void KeepingOneDraftedGraduatePutsHimInTheProTeamAndTheDroppedOneGivesATicket()
+	/// <summary>3月1週, after the summer retirement and the draft: the graduates to register, the first two drafted.</summary>
+	Shell StartAtTheEntry(Action changeProTeam)
 	{
-		Shell shell = StartAfterTutorial(team => {// 3月1週, after the summer retirement and the draft
+		return StartAfterTutorial(team => {
 			team.RetirePlayers.AddRange(team.Players.Where(p => team.Year - p.Year >= 3));
 			team.Players.RemoveAll(p => team.Year - p.Year >= 3);
 			team.RetirePlayers[0].Draft = 1;
 			team.RetirePlayers[1].Draft = 3;
 			team.ScheduleIndex = 44;
 			team.EventEnd = 0;
+			changeProTeam();
 		});
+	}
+
+	[Fact]
+	public void KeepingOneDraftedGraduatePutsHimInTheProTeamAndTheDroppedOneGivesATicket()
+	{
+		Shell shell = StartAtTheEntry(() => { });
 		string kept = Main._team.RetirePlayers[0].Name;
 		string screen = Shell.Screen();
 		Assert.Contains("numText: 2 / 17", screen);
@@ -63,5 +70,20 @@ public class ScoutingAndDraftTests
 		Assert.Empty(SaveData.GetClass<Team>("team", null).RetirePlayers);
 		Assert.Equal(1, SaveData.GetClass<Point>("point", null).Item[10].Num);
 		Assert.Equal(0, Main._itemData.Dia);
+	}
+
+	[Fact]
+	public void BackFromThePreviousProTeamsOrderTheButtonsChangeTheGraduateShown()
+	{
+		Shell shell = StartAtTheEntry(() => {// one graduate of an earlier year already registered
+			Player earlier = (Player)Main._team.Players[0].Clone();
+			earlier.Id = "pro01";
+			earlier.Sequence = 1;
+			Main._proTeam.ProPlayers.Add(earlier);
+			SaveData.SetClass("proTeam", Main._proTeam);
+		});
+		string shown = Main._team.RetirePlayers[0].Name;
+		Assert.Contains("selectNameTxt: " + shown + "をチームに登録", shell.Run("EntryProTeam.selectedPlayerName 1", "EntryProTeam.tap_OrderBtn", "Order.tap_OrderDecide"));
+		Assert.Contains("messageTxt: " + shown + "を登録選手から外します。", shell.Run("EntryProTeam.tap_NoBtn"));
 	}
 }

@@ -14,6 +14,7 @@ public class StartTests
 		TestGame.NewDataFolder();
 		Shell shell = TestGame.Start(server.Url);
 		Assert.Contains("message: あの…", Shell.Screen());
+		Assert.Equal("handNothing", ((EventWindow)Shell.Find("EventWindow")).handImg.sprite.name);
 		string screen = shell.TapThrough("EventWindow");
 		Assert.Contains("schoolNameTxt: 栄光高校", screen);
 		Assert.Contains("weekTxt: 4月2週", screen);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The team list and the batting order: sorting the list, swapping by drag and drop, retiring players.
+// The team list and the batting order: sorting the list, swapping by drag and drop, retiring players (also from the pro team).
 [Collection("game")]
 public class TeamAndOrderTests
 {
@@ -30,6 +30,11 @@ public class TeamAndOrderTests
 		shell.Run("ScrollView.tap_SortBtn", "ScrollView.tap_SortType 1", "ScrollView.closeSort");
 		Assert.Equal(4, PlayerPrefs.GetInt("sortType"));
 		Assert.Equal(lives, Main._team.Players.Select(p => p.MaxLife).ToArray());
+
+		// sorted the other way, an injured player takes the first row: its practice button does nothing
+		Main._team.Players.Last().State = 3;
+		shell.Run("ScrollView.tap_SortBtn", "ScrollView.tap_SortType 4", "ScrollView.tap_sortFlg 0", "ScrollView.changeSort");
+		Assert.DoesNotContain("の強化ステータスの変更", shell.Run("click MemberStatusPnl#1.practiceBtn"));
 	}
 
 	[Fact]
@@ -51,18 +56,41 @@ public class TeamAndOrderTests
 	[Fact]
 	public void RetiringRemovesOnlyMarkedPlayersAndNoneMarkedOnlyShowsTheMessage()
 	{
+		// one player injured; the first starter swapped with the first bench player before the retirement
 		Shell shell = OpenTeam();
+		Main._team.Players[5].State = 3;
 		int tickets = Main._itemData.Item[10].Num;
-		shell.Run("Main.tap_Order", "Order.tap_retireBtn", "click ComfirmWindow.rightBtn");
+		shell.Run("Main.tap_Order", "Order.tap_BenchBtn", "drag Seq1/00000 Seq10/00009", "Order.tap_retireBtn", "click ComfirmWindow.rightBtn");
 		Assert.Contains("messageTxt: 引退させる選手を選択してください。", shell.Run("Order.tap_ExeRetire"));
 		Assert.Contains("memberName23: " + TeamData.selectPlayerWithID(Main._team.Players, "00023").Name, shell.Run("click ComfirmWindow.rightBtn"));
 		Assert.Equal(tickets, Main._itemData.Item[10].Num);
-		shell.Run("Order.selectedPlayerName Seq20/00019", "Order.selectedPlayerName Seq21/00020", "Order.tap_ExeRetire");
+		shell.Run("Order.selectedPlayerName Seq2/00001", "Order.selectedPlayerName Seq20/00019", "Order.selectedPlayerName Seq21/00020", "Order.tap_ExeRetire");
 		string screen = shell.Run("click ComfirmWindow.rightBtn");
-		Assert.Contains("messageTxt: 選手が引退しました。 / スカウトチケットを2枚獲得しました。", screen);
+		Assert.Contains("messageTxt: 選手が引退しました。 / スカウトチケットを3枚獲得しました。", screen);
 		shell.Run("click ComfirmWindow.rightBtn", "Order.tap_OrderDecide");
-		Assert.Equal(22, Main._team.Players.Count);
-		Assert.Equal(tickets + 2, Main._itemData.Item[10].Num);
-		Assert.DoesNotContain(Main._team.Players, p => p.Id == "00019" || p.Id == "00020");
+		Assert.Equal(21, Main._team.Players.Count);
+		Assert.Equal(tickets + 3, Main._itemData.Item[10].Num);
+		Assert.DoesNotContain(Main._team.Players, p => p.Id == "00001" || p.Id == "00019" || p.Id == "00020");
+		// the swapped-out starter takes the retired starter's place, the others move up, the injury stays
+		Assert.Equal(Enumerable.Range(1, 21), Main._team.Players.Select(p => p.Sequence).OrderBy(n => n));
+		Assert.Equal(2, TeamData.selectPlayerWithID(Main._team.Players, "00000").Sequence);
+		Assert.Equal(3, TeamData.selectPlayerWithID(Main._team.Players, "00005").State);
+	}
+
+	[Fact]
+	public void ARetirementFromTheProTeamIsSavedBeforeTheOrderIsDecided()
+	{
+		Shell shell = TestGame.Restart(server.Url, () => {
+			Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
+			SaveData.SetClass("proTeam", Main._proTeam);
+		});
+		int tickets = Main._itemData.Item[10].Num;
+		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_OrderBtn", "Order.tap_retireBtn", "click ComfirmWindow.rightBtn",
+			"Order.selectedPlayerName Seq10/00009", "Order.tap_ExeRetire", "click ComfirmWindow.rightBtn");
+		// the app is quit at the order screen
+		TestGame.Start(server.Url);
+		Assert.Equal(tickets + 1, Main._itemData.Item[10].Num);
+		Assert.Equal(9, Main._proTeam.ProPlayers.Count);
+		Assert.DoesNotContain(Main._proTeam.ProPlayers, p => p.Id == "00009");
 	}
 }

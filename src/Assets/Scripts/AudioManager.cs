@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 //BGMとSEの再生。音量はSettingと同じキーでPlayerPrefsに保存
@@ -26,6 +27,15 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager> {
 	}
 
 	public void PlaySE (string seName, float delay = 0f) {
+		if (delay > 0f) {
+			StartCoroutine(playSEAfter(seName, delay));
+			return;
+		}
+		seSource.PlayOneShot(new AudioClip { name = seName });
+	}
+
+	IEnumerator playSEAfter (string seName, float delay) {
+		yield return new WaitForSeconds(delay);
 		seSource.PlayOneShot(new AudioClip { name = seName });
 	}
 

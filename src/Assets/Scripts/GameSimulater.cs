@@ -114,8 +114,9 @@ public class GameSimulater : MonoBehaviour {
         gameLog.Defense = ballRoot[0];
         outCount++;
         gameLog.OutCount = outCount;
-        gameLog.AddPoint = setGround(ballRoot, batter, runner, coop, outCount);
+        gameLog.AddPoint = setGround(ballRoot, batter, runner, coop, ref outCount);
         if (gameLog.OutCount > outCount) {
+            gameLog.OutCount = outCount;
             gameLog.BattingResult = GetString.getString("守備", ballRoot[0]) + "→" 
                 + GetString.getString("守備", ballRoot[1]) + "フィルダースチョイス";
             if (gameLog.AddPoint > 0) {
@@ -436,7 +437,7 @@ public class GameSimulater : MonoBehaviour {
                         float ans = kaisouRate * Mathf.Cos(angle) * max;
                         if (outCount <= 2 && ballDirection >= 7 && ans >= 60 && gameLog.Runner.Count > 0) {
                             bool tmp = touchUp(ballRoot, defense, gameLog.Runner, outCount, ans);
-                            gameLog.BatsCount = tmp ? 1 : 0;
+                            gameLog.BatsCount = tmp && gameLog.AddPoint > 0 ? 0 : 1;
                         }
                     }
                 }
@@ -1084,6 +1085,8 @@ public class GameSimulater : MonoBehaviour {
                             tmp++;
                             runner[0].Bag = RUNNER.First;
                             runner[0].Status = batter;
+                        } else {
+                            runner.Insert(0, new Runner(RUNNER.First, batter));
                         }
                         break;
                 }
@@ -1092,6 +1095,14 @@ public class GameSimulater : MonoBehaviour {
                     case 12:
                         runner[0].Bag = RUNNER.First + 1;
                         runner[1].Bag = RUNNER.First + 2;
+                        runner.Insert(0, new Runner(RUNNER.First, batter));
+                        break;
+                    case 13:
+                        if (defensePosition == 6 || defensePosition == 4 || defensePosition == 3) {
+                            tmp++;
+                            runner.RemoveAt(1);
+                        }
+                        runner[0].Bag = RUNNER.First + 1;
                         runner.Insert(0, new Runner(RUNNER.First, batter));
                         break;
                     case 23:
@@ -1120,7 +1131,7 @@ public class GameSimulater : MonoBehaviour {
         return tmp;
     }
 
-    private static int setGround(List<int> ballRoot, Player batter, List<Runner> runner, int coop, int outCount) {
+    private static int setGround(List<int> ballRoot, Player batter, List<Runner> runner, int coop, ref int outCount) {
         if (outCount >= 3) return 0;
         int tmp = 0;
         if (runner.Count == 1) {
@@ -1193,7 +1204,7 @@ public class GameSimulater : MonoBehaviour {
                                 outCount--;
                                 runner[0].Bag = RUNNER.Second;
                                 runner.Insert(0, new Runner(RUNNER.First, batter));
-                                ballRoot.Clear();
+                                ballRoot.Add(2);
                             } else {
                                 runner[0].Status = batter;
                                 if (ballRoot[0] <= 4)
@@ -1244,7 +1255,7 @@ public class GameSimulater : MonoBehaviour {
                             outCount--;
                             runner[0].Bag = RUNNER.Third;
                             runner.Insert(0, new Runner(RUNNER.First, batter));
-                            ballRoot.Clear();
+                            ballRoot.Add(2);
                         } else {
                             runner[0].Bag = ballRoot[0] == 5 && Game._currentOrder != 8 ? RUNNER.Second : RUNNER.Third;
                             ballRoot.Clear();

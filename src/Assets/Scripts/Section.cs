@@ -121,6 +121,7 @@ public class Section : MonoBehaviour
         if (Main._team.Mission == null || Main._team.Mission.Count == 0)
         {
             print("ミッション　抽選");
+            Main._team.Mission = new List<Mission>();
             var missionTypes = new List<int>();
             for (int i = 0; i < 4; i++)
             {
@@ -673,7 +674,7 @@ public class Section : MonoBehaviour
             if (statusName != string.Empty && UnityEngine.Random.Range(0, 100) < TeamData.growupStatusRate(p, statusName))
             {
                 var ground = getGroundRate();
-                var nothing = nothingText[_selectedSection].activeSelf ? 0.3f : 1;
+                var nothing = nothingText[groupNo - 1].activeSelf ? 0.3f : 1;
                 int growCount = 0;
                 if (practice.Category == 4 && TeamData.getIntDigit(p.Utility, 4) != 1)
                 {
@@ -689,18 +690,6 @@ public class Section : MonoBehaviour
                     practiceResults.Add(new Message(p.Name + "の" + statusName + "が" + growCount + "上がった。", 1));
                 }
             }
-            if (practice.Id == "170")
-            {
-                //全員の体力を30%回復
-                foreach (Player player in Main._team.Players)
-                {
-                    if (groupNo == player.Group)
-                    {
-                        TeamData.growupStatus(player, "体力", player.MaxLife * 0.3f);
-                    }
-                }
-            }
-
             //減るステータス
             foreach (var name in practice.Decrease)
             {
@@ -733,6 +722,14 @@ public class Section : MonoBehaviour
         //体力回復系
         if (practice.Id == "170")
         {
+            //全員の体力を30%回復
+            foreach (Player player in Main._team.Players)
+            {
+                if (groupNo == player.Group)
+                {
+                    TeamData.growupStatus(player, "体力", player.MaxLife * 0.3f);
+                }
+            }
             practiceResults.Add(new Message("グループ" + groupNo + "全員の体力が少しだけ回復した。", 1));
         }
 

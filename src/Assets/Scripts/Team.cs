@@ -60,6 +60,7 @@ public class Team {
 		TeamName = team.TeamName;
 		ShortName = team.ShortName;
 		TeamIni = team.TeamIni;
+		AriaNo = team.AriaNo;
 		Year = team.Year;
 		No1Num = team.No1Num;
 		JpnNum = team.JpnNum;
@@ -80,7 +81,7 @@ public class Team {
 		PracticeMenu.AddRange(team.PracticeMenu.Select(i => (Practice)i.Clone()));
 		Mission = new List<Mission>();
 		Mission.AddRange(team.Mission.Select(i => (Mission)i.Clone()));
-		CategoryLevel = team.CategoryLevel;
+		CategoryLevel = (int[])team.CategoryLevel.Clone();
 		ColorType = team.ColorType;
 		PracticeTime = team.PracticeTime;
 		PracticeCount = team.PracticeCount;

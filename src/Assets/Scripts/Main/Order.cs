@@ -79,7 +79,7 @@ public class Order : MonoBehaviour
     //打順を変えるのとは別に、監督の交代を行う時のmethod。関数が増えすぎて行く末が不安。。。
     public void orderChange(UnityAction callback, bool subBtnFlg, List<Player> inputPlayers, string type, bool change = false)
     {
-        orderChange(callback, subBtnFlg, inputPlayers, type, false, null);
+        orderChange(callback, subBtnFlg, inputPlayers, type, change, null);
     }
 
     //代打、代走を行う為に引数を追加したオーバーロード版
@@ -155,7 +155,7 @@ public class Order : MonoBehaviour
         for (int i = 0; i < 18; i++)
         {
             namePlate[i].color = Color.white;
-            if (i < editPlayers.Count)
+            if (i < editPlayers.Count && editPlayers[i].State == 1)
             {
                 editPlayers[i].State = 0;
             }
@@ -259,6 +259,7 @@ public class Order : MonoBehaviour
     {
         int pCnt = 9;
         int bCnt = 10;
+        editPlayers.Sort((a, b) => a.Sequence - b.Sequence);
         for (int i = 0; i < editPlayers.Count ; i++)
         {
             //先発
@@ -286,6 +287,7 @@ public class Order : MonoBehaviour
             }
         }
         int retireCount = editPlayers.Count(p => p.State == 1);
+        Main._proTeam.ProPlayers.RemoveAll(p => editPlayers.Any(e => e.State == 1 && e.Id == p.Id));
         editPlayers.RemoveAll(p => p.State == 1);
         _inputPlayers = editPlayers.OrderBy(p => p.Sequence).ToList();
         Main._itemData.Item[10].Num += retireCount;
@@ -396,7 +398,7 @@ public class Order : MonoBehaviour
             }
         }
 
-        var benchPlayers = editPlayers.FindAll(p => p.Sequence > 9);
+        var benchPlayers = editPlayers.FindAll(p => p.Sequence > 9 && p.Sequence <= 18);
         for (int i = 9; i < 18; i++)
         {
             if (i < benchPlayers.Count + 9)

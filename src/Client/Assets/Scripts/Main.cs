@@ -335,9 +335,11 @@ public class Main : MonoBehaviour
                     _team = SaveData.GetClass<Team>("team", new Team());
                     try {//練習時間バグのケア
                         long tmp = System.Convert.ToInt64(_team.PracticeTime);
-                    } catch (OverflowException) {
+                    } catch (Exception e) when (e is OverflowException || e is FormatException) {
                         _team.PracticeTime = DateTime.UtcNow.ToBinary().ToString();
                     }
+                    SaveData.SetClass<Team>("team", _team);
+                    SaveData.Save();
                 }
                 if (checkVersion == 6) {
                     _itemData = SaveData.GetClass<Point>("point", new Point(itemData.Points));

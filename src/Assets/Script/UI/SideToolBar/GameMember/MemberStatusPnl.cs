@@ -66,9 +66,9 @@ public class MemberStatusPnl : MonoBehaviour
 		SelectedPractice SelectedPractice = new SelectedPractice();
 		SelectedPractice.memberIndex = index;
 		SelectedPractice.player = p;
+		practiceBtn.onClick.RemoveAllListeners();
 		if (p.State < 2)
 		{
-			practiceBtn.onClick.RemoveAllListeners();
 			practiceBtn.onClick.AddListener(() => callback(SelectedPractice));
 		}
 	}

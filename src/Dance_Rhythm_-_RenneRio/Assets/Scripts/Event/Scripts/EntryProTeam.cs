@@ -119,6 +119,7 @@ public class EntryProTeam : MonoBehaviour
         selectedCursor.transform.SetParent(member[0].gameObject.transform);
         selectedCursor.transform.localPosition = Vector3.zero;
 
+        _selectIndex = 0;
         setSelectedPlayerStatus(draftPlayer[0]);
         numText.text = (draftPlayer.Count(p => (p.Sequence == 1)) + Main._proTeam.ProPlayers.Count).ToString() + " / 17";
         getScoutTicketNumTxt.text = draftPlayer.Count(p => (p.Sequence == 0 && p.Draft != 0)) + "枚";

@@ -44,13 +44,13 @@ public class EventWindow : MonoBehaviour
 
     public void startEvent(Transform root, List<ManagerMessage> messages, int handType, UnityAction callback)
     {
-        Instantiate(gameObject, root);
+        EventWindow window = Instantiate(this, root);
 
         _messages = messages;
 
         _callBack = callback;
 
-        handImg.sprite = getHand(handType);
+        window.handImg.sprite = getHand(handType);
     }
     Sprite getHand(int type)
     {
