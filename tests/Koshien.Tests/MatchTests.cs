@@ -25,12 +25,18 @@ public class MatchTests
 		return shell;
 	}
 
-	/// <summary>From the home screen to the stadium, past the tutorial, play started; the first pitch's animation
-	/// (which never ends here) skipped at skip speed, frames left to RunUntil.</summary>
-	static Game PlayBall(Shell shell)
+	/// <summary>From the home screen to the stadium, past its tutorial.</summary>
+	static void ToTheStadium(Shell shell)
 	{
 		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn");
 		shell.TapThrough("EventWindow");
+	}
+
+	/// <summary>From the home screen to the stadium, play started; the first pitch's animation
+	/// (which never ends here) skipped at skip speed, frames left to RunUntil.</summary>
+	static Game PlayBall(Shell shell)
+	{
+		ToTheStadium(shell);
 		shell.Run("Game.tap_GameBtn", "Game.tap_speedSkip");
 		Game game = (Game)Shell.Find("Game");
 		game.tap_animSkip();
@@ -91,8 +97,7 @@ public class MatchTests
 	public void BeforeTheMatchATrainingPlayerPutInTheOrderLeavesEachBenchPlayerShownOnce()
 	{
 		Shell shell = GameWeek();
-		shell.Run("Main.tap_Game", "click ComfirmWindow.rightBtn");
-		shell.TapThrough("EventWindow");
+		ToTheStadium(shell);
 		shell.Run("Game.tap_OrderBtn", "Order.tap_BenchBtn", "drag Seq20/00019 Seq3/00002", "Order.tap_OrderDecide", "Game.tap_OrderBtn");
 		List<Player> ours = (Game.topTeam.Players.Any(p => p.Id == "00019") ? Game.topTeam : Game.botTeam).Players;
 		Order order = (Order)Shell.Find("Order");

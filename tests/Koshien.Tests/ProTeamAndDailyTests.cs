@@ -13,12 +13,11 @@ public class ProTeamAndDailyTests
 	/// <summary>A game past its tutorial whose pro team holds ten players, saved before the game starts again.</summary>
 	Shell StartWithProTeam(System.Action<ProTeam> prepare)
 	{
-		return TestGame.Restart(server.Url, () => {
-			Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
-			prepare(Main._proTeam);
-			SaveData.SetClass("proTeam", Main._proTeam);
-		});
+		return TestGame.RestartWithProTeam(server.Url, prepare);
 	}
+
+	/// <summary>The names of the registered opponents.</summary>
+	static readonly string[] Opponents = { "明訓高校OB", "青葉学園OB", "白新高校OB" };
 
 	[Fact]
 	public void ASixCharacterUserIDIsPostedAndShownAndAShorterOneIsRefused()
@@ -39,7 +38,7 @@ public class ProTeamAndDailyTests
 	{
 		Shell shell = StartWithProTeam(pro => { });
 		string proTeam = TeamData.data2Json(Main._proTeam);
-		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
+		foreach (string name in Opponents)
 			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", proTeam);
 		string screen = shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
 		Assert.Contains("tournamentTitleTxt: デイリーチャレンジ（初級）", screen);
@@ -82,6 +81,14 @@ public class ProTeamAndDailyTests
 
 	static void Abilities(Player p, float v) { p.Control = p.Breaking = p.Contact = p.Power = p.Run = p.Throwing = p.Defense = v; }
 
+	/// <summary>A copy of the pro team at the bottom of every ability.</summary>
+	static ProTeam Weak(ProTeam pro)
+	{
+		ProTeam weak = new ProTeam(pro);
+		weak.ProPlayers.ForEach(p => Abilities(p, 1));
+		return weak;
+	}
+
 	/// <summary>The own pro team at the top of every ability (the opponents are made at the bottom): no stop at chances or pinches.</summary>
 	Shell StartWithStrongProTeam(System.Action<ProTeam> prepare)
 	{
@@ -109,9 +116,8 @@ public class ProTeamAndDailyTests
 	{
 		// the registered opponents at the bottom of every ability: the match is won
 		Shell shell = StartWithStrongProTeam(pro => { });
-		ProTeam weak = new ProTeam(Main._proTeam);
-		weak.ProPlayers.ForEach(p => Abilities(p, 1));
-		foreach (string name in new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" })
+		ProTeam weak = Weak(Main._proTeam);
+		foreach (string name in Opponents)
 			server.Post("insertProTeam.php", "teamID", "other " + name, "teamName", name, "teamData", TeamData.data2Json(weak));
 		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_DailyCharengeBtn", "Versus.selectDailyCharenge 1", "click ComfirmWindow.rightBtn");
 		Assert.Contains("resultTxt: デイリーチャレンジ / 決勝進出！", PlayTheDailyMatch(shell));
@@ -128,9 +134,8 @@ public class ProTeamAndDailyTests
 		// a challenge under way: the weak opponents and the own team, tired, in the bracket; the own team bats second
 		Shell shell = StartWithStrongProTeam(pro => {
 			pro.DailyLevel = 1; pro.DailyCount = 1;
-			ProTeam weak = new ProTeam(pro);
-			weak.ProPlayers.ForEach(p => Abilities(p, 1));
-			List<Team> bracket = new[] { "明訓高校OB", "青葉学園OB", "白新高校OB" }.Select(name => { weak.TeamName = name; Team t = TeamData.proTeam2Team(weak); t.TopBot = TopBot.Middle; return t; }).ToList();
+			ProTeam weak = Weak(pro);
+			List<Team> bracket = Opponents.Select(name => { weak.TeamName = name; Team t = TeamData.proTeam2Team(weak); t.TopBot = TopBot.Middle; return t; }).ToList();
 			bracket.Add(TeamData.proTeam2Team(pro));
 			bracket[3].Players.ForEach(p => p.Life = p.MaxLife * 0.3f);
 			SaveData.SetList("versusPlayerLog", bracket);

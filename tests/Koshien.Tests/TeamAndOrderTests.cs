@@ -80,10 +80,7 @@ public class TeamAndOrderTests
 	[Fact]
 	public void ARetirementFromTheProTeamIsSavedBeforeTheOrderIsDecided()
 	{
-		Shell shell = TestGame.Restart(server.Url, () => {
-			Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
-			SaveData.SetClass("proTeam", Main._proTeam);
-		});
+		Shell shell = TestGame.RestartWithProTeam(server.Url, pro => { });
 		int tickets = Main._itemData.Item[10].Num;
 		shell.Run("Main.tap_Shop", "Main.tap_Versus", "Versus.tap_OrderBtn", "Order.tap_retireBtn", "click ComfirmWindow.rightBtn",
 			"Order.selectedPlayerName Seq10/00009", "Order.tap_ExeRetire", "click ComfirmWindow.rightBtn");

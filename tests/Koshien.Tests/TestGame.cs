@@ -115,6 +115,16 @@ public static class TestGame
 		return Start(server);
 	}
 
+	/// <summary>As Restart, with the first ten players of the team also in the pro team, changed by prepare before it is saved.</summary>
+	public static Shell RestartWithProTeam(string server, Action<ProTeam> prepare)
+	{
+		return Restart(server, () => {
+			Main._proTeam.ProPlayers.AddRange(Main._team.Players.Take(10));
+			prepare(Main._proTeam);
+			SaveData.SetClass("proTeam", Main._proTeam);
+		});
+	}
+
 	/// <summary>Taps a window's tap_Message until no window of that type is left (at most 100 taps).</summary>
 	public static string TapThrough(this Shell shell, string window)
 	{

@@ -36,7 +36,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager> {
 
 	IEnumerator playSEAfter (string seName, float delay) {
 		yield return new WaitForSeconds(delay);
-		seSource.PlayOneShot(new AudioClip { name = seName });
+		PlaySE(seName);
 	}
 
 	public void ChangeBGMVolume (float volume) {
