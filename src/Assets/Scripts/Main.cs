@@ -583,7 +583,7 @@ public class Main : MonoBehaviour
                 _team.RetirePlayers.Clear();
                 _team.ProPlayers.Clear();
                 _team.ScoutNum = 0;
-                _team.TopBot = 0;
+                _team.TopBot = TopBot.Top;
 
                 for (int i = 0; i < 24; i++) {
                     int year;
@@ -1263,12 +1263,11 @@ public class Main : MonoBehaviour
             }
             practiceBtn.onClick.RemoveAllListeners();
             practiceBtn.onClick.AddListener(() => tap_Practice());
-            string st = "section";
             List<Practice> secList = new List<Practice>();
             secList.Add(_practicesData.Practices[0]);
             secList.Add(_practicesData.Practices[0]);
             secList.Add(_practicesData.Practices[0]);
-            _sectionMenu = SaveData.GetList<Practice>(st, secList);
+            _sectionMenu = SaveData.GetList<Practice>("section", secList);
         }
         loadTxt.text = "モード判定";
         if (_team.TodayWeather == 2) {
@@ -1929,19 +1928,19 @@ public class Main : MonoBehaviour
                     }
                 }
             } else if (_team.TeamRank == 2) {
-                bool practiceLevelUp = false;
+                bool practiceLevelDown = false;
                 foreach (int l in _team.CategoryLevel) {
                     if (l >= 2) {
                         mMsg.Add(new ManagerMessage("もう少し基礎からやり直した方がいいのかな。", 2));
                         mMsg.Add(new ManagerMessage("練習内容を見直してみよう。", 0));
-                        practiceLevelUp = true;
+                        practiceLevelDown = true;
                         break;
                     }
                 }
                 foreach (Player p in _team.Players) {
                     p.Group = p.Group == 3 ? 1 : p.Group;
                 }
-                if (practiceLevelUp) {
+                if (practiceLevelDown) {
                     mMsg.Add(new ManagerMessage("それと、もう少しまとまって練習した方がいいかも。", 0));
                     mMsg.Add(new ManagerMessage("練習のグループ数も減らしてみよう。", 3));
                     rankUpDownMessage = "選べる練習メニューのレベルが1になり、選択できる練習のグループ数が2になりました。\nグループ3の選手は一旦グループ1に変更されました。";
