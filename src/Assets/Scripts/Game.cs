@@ -461,13 +461,13 @@ public class Game : MonoBehaviour
 			}
 			else if (Main._team.GameWin > 1 && Main._team.GameWin < 4)
 			{
-				int position = UnityEngine.Random.Range(3, 5);
-				teamRank = position < Main._team.GameWin ? Main._team.GameWin : position;
+				int randomRank = UnityEngine.Random.Range(3, 5);
+				teamRank = randomRank < Main._team.GameWin ? Main._team.GameWin : randomRank;
 			}
 			else if (Main._team.GameWin >= 4 && Main._team.GameWin < 6)
 			{
-				int position = UnityEngine.Random.Range(4, 7);
-				teamRank = position < Main._team.GameWin ? Main._team.GameWin : position;
+				int randomRank = UnityEngine.Random.Range(4, 7);
+				teamRank = randomRank < Main._team.GameWin ? Main._team.GameWin : randomRank;
 			}
 			else if (Main._team.GameWin >= 6)
 			{
@@ -482,8 +482,8 @@ public class Game : MonoBehaviour
 			}
             else if (Main._team.GameWin == 2)
             {
-                int position = UnityEngine.Random.Range(2, 4);
-                teamRank = position < Main._team.GameWin ? Main._team.GameWin : position;
+                int randomRank = UnityEngine.Random.Range(2, 4);
+                teamRank = randomRank < Main._team.GameWin ? Main._team.GameWin : randomRank;
             }
 			else if (Main._team.GameWin == 3)
 			{
@@ -1008,9 +1008,9 @@ public class Game : MonoBehaviour
 
     }
 
-    private GameLog simulateResult(Player pitcher, Team defenseTeam, Player topBatter)
+    private GameLog simulateResult(Player pitcher, Team defenseTeam, Player batter)
     {
-        return GameSimulater.simulateGame(pitcher, defenseTeam, topBatter, outCount, currentRunner);
+        return GameSimulater.simulateGame(pitcher, defenseTeam, batter, outCount, currentRunner);
     }
 
     public void startPlay()
@@ -1621,7 +1621,7 @@ public class Game : MonoBehaviour
 				{
 					if (outCount < 2)
 					{
-						if (runner.Any(r => r.Bag == 3))
+						if (runner.Any(r => r.Bag == GameSimulater.RUNNER.Third))
 						{
 							gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 10));
 						}
@@ -1667,7 +1667,7 @@ public class Game : MonoBehaviour
 				{
 					if (outCount < 2)
 					{
-						if (runner.Any(r => r.Bag == 3))
+						if (runner.Any(r => r.Bag == GameSimulater.RUNNER.Third))
 						{
 							gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 20));
 						}
@@ -1676,16 +1676,16 @@ public class Game : MonoBehaviour
 							gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 19));
 						}
 
-						if (runner.Any(r => r.Bag == 1))
+						if (runner.Any(r => r.Bag == GameSimulater.RUNNER.First))
 						{
 							gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 21));
 						}
 					}
-					if ((!runner.Any(r => r.Bag == 3) || (!runner.Any(r => r.Bag == 2) && runner.Any(r => r.Bag == 1))))
+					if ((!runner.Any(r => r.Bag == GameSimulater.RUNNER.Third) || (!runner.Any(r => r.Bag == GameSimulater.RUNNER.Second) && runner.Any(r => r.Bag == GameSimulater.RUNNER.First))))
 					{
 						gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 18));
 					}
-					if (!runner.Any(r => r.Bag == 1))
+					if (!runner.Any(r => r.Bag == GameSimulater.RUNNER.First))
 					{
 						gameOrders.Add(TeamData.selectGameOrderWithNo(_sysData.Order, 22));
 					}
@@ -1701,7 +1701,7 @@ public class Game : MonoBehaviour
         // オーダーを初期化
 		for (int i = 0; i < gameOrders.Count; i++)
 		{
-			GameOrderBtn child = Instantiate(gameOrderBtnPref, orderContents.transform) as GameOrderBtn;
+			GameOrderBtn child = Instantiate(gameOrderBtnPref, orderContents.transform);
 			int index = i;
 			child.setGameOrderBtn(index, gameOrders[i].Name, selectGameOrder);
 		}
@@ -1753,7 +1753,7 @@ public class Game : MonoBehaviour
     {
         foreach (Player player in defenseTeam.Players)
         {
-            if (player.Hand == 0)
+            if (player.Hand == GameSimulater.HAND.Right)
             {
                 this.player[player.Posistion].transform.localScale = Vector3.one;
             }
@@ -1832,7 +1832,7 @@ public class Game : MonoBehaviour
 		}
 		int hand = GameSimulater.isBothBatter(currentPitcher.Hand, currentBatter.Bat);
 
-        if (hand == 0)
+        if (hand == GameSimulater.HAND.Right)
         {
             player[0].transform.localScale = Vector3.one;
             player[0].transform.eulerAngles = new Vector3(0f, 0, 0);
@@ -1867,7 +1867,7 @@ public class Game : MonoBehaviour
             {
                 continue;
             }
-            if (r.Bag == 1)
+            if (r.Bag == GameSimulater.RUNNER.First)
             {
                 firstRunner.SetActive(true);
                 runnerImg[0].SetActive(true);
@@ -1877,7 +1877,7 @@ public class Game : MonoBehaviour
                 defenseLifeImg[10].color = TeamData.calcLifeColor(r.Status.MaxLife, r.Status.Life);
                 runImg[0].sprite = TeamData.getStatusRank((int)r.Status.Run);
             }
-            else if (r.Bag == 2)
+            else if (r.Bag == GameSimulater.RUNNER.Second)
             {
 				if ((isTop && topBotFlg) || (!isTop && !topBotFlg))
 				{
@@ -1895,7 +1895,7 @@ public class Game : MonoBehaviour
                 defenseLifeImg[11].color = TeamData.calcLifeColor(r.Status.MaxLife, r.Status.Life);
                 runImg[1].sprite = TeamData.getStatusRank((int)r.Status.Run);
             }
-            else if (r.Bag == 3)
+            else if (r.Bag == GameSimulater.RUNNER.Third)
             {
 				if ((isTop && topBotFlg) || (!isTop && !topBotFlg))
 				{
@@ -2059,19 +2059,19 @@ public class Game : MonoBehaviour
         {
             if (gameLog.BallType == 3)
             {
-                p.BPoint += (float)0.3 * scoutRate;
+                p.BPoint += 0.3f * scoutRate;
             }
             else if (gameLog.BallType == 4)
             {
-                p.BPoint += (float)0.4 * scoutRate;
+                p.BPoint += 0.4f * scoutRate;
             }
             else if (gameLog.BallType == 5)
             {
-                p.BPoint += (float)0.7 * scoutRate;
+                p.BPoint += 0.7f * scoutRate;
             }
             else
             {
-                p.BPoint += (float)0.05 * scoutRate;
+                p.BPoint += 0.05f * scoutRate;
             }
             print(TeamData.selectPlayerWithID(isTop ? topTeam.Players : botTeam.Players, p.Id).Name + ":BPoint前 " + TeamData.selectPlayerWithID(isTop ? topTeam.Players : botTeam.Players, p.Id).BPoint);
             TeamData.selectPlayerWithID(isTop ? topTeam.Players : botTeam.Players, p.Id).BPoint = p.BPoint;
@@ -2083,7 +2083,7 @@ public class Game : MonoBehaviour
     {
         if (gameLog.BattingResult == "三振")
         {
-            p.PPoint += (float)0.2 * scoutRate;
+            p.PPoint += 0.2f * scoutRate;
         }
         print(TeamData.selectPlayerWithID(!isTop ? topTeam.Players : botTeam.Players, p.Id).Name + ":PPoint前 " + TeamData.selectPlayerWithID(!isTop ? topTeam.Players : botTeam.Players, p.Id).PPoint);
         TeamData.selectPlayerWithID(!isTop ? topTeam.Players : botTeam.Players, p.Id).PPoint = p.PPoint;
@@ -2301,16 +2301,16 @@ public class Game : MonoBehaviour
 			if (gameWinFlg)
 			{
 				Main._proTeam.DailyWin++;
-				if ((Main._proTeam.DailyLevel == 1 && Main._proTeam.DailyWin == 2) ||
-                    (Main._proTeam.DailyLevel == 2 && Main._proTeam.DailyWin == 3) ||
-                    (Main._proTeam.DailyLevel == 3 && Main._proTeam.DailyWin == 4))
+				if ((Main._proTeam.DailyLevel == (int)EVersusLevelFlg.Easy && Main._proTeam.DailyWin == 2) ||
+                    (Main._proTeam.DailyLevel == (int)EVersusLevelFlg.Normal && Main._proTeam.DailyWin == 3) ||
+                    (Main._proTeam.DailyLevel == (int)EVersusLevelFlg.Hard && Main._proTeam.DailyWin == 4))
                 {
 					Main._proTeam.DailyClear = Main._proTeam.DailyLevel;
-					if (Main._proTeam.DailyClear == 1)
+					if (Main._proTeam.DailyClear == (int)EVersusLevelFlg.Easy)
 					{
 
 					}
-					else if (Main._proTeam.DailyClear == 2)
+					else if (Main._proTeam.DailyClear == (int)EVersusLevelFlg.Normal)
 					{
                         if (Main._proTeam.DailyCount == 1)
 						{
@@ -2324,7 +2324,7 @@ public class Game : MonoBehaviour
 							Main._itemData.Item[10].Num += 1;
 						}
 					}
-					else if (Main._proTeam.DailyClear == 3)
+					else if (Main._proTeam.DailyClear == (int)EVersusLevelFlg.Hard)
 					{
                         if (Main._proTeam.DailyCount == 1)
 						{
@@ -2597,8 +2597,8 @@ public class Game : MonoBehaviour
         {
             Main._team.GameWin = 0;
         }
-        float atr = (gameWinFlg ? (Main._team.GameWin * 0.4f + 0.6f) : 0.5f);
-        TeamData.refGrowUpStatus(atr, topBotFlg ? topTeam.Players : botTeam.Players);
+        float growUpRate = (gameWinFlg ? (Main._team.GameWin * 0.4f + 0.6f) : 0.5f);
+        TeamData.refGrowUpStatus(growUpRate, topBotFlg ? topTeam.Players : botTeam.Players);
         if ((gameWinFlg == true && PlayerPrefs.GetInt("review", 0) != 1 &&
                 PlayerPrefs.GetInt("review", 0) == 0) || (gameWinFlg == true &&
                 Main._team.GameWin == 4 && Main._team.JpnNum == 1 &&
