@@ -50,8 +50,7 @@ public class TeamData : MonoBehaviour {
 	}
 
 	public static string createTeamID(string date) {
-		string uniId = date + UnityEngine.Random.Range(1000, 9999);
-		return uniId;
+		return date + UnityEngine.Random.Range(1000, 9999);
 	}
 
 	public static string data2Json<T>(T obj) where T : class, new()
@@ -428,13 +427,13 @@ public class TeamData : MonoBehaviour {
 
 		// 大誰もいなかったら
 		if (finishNum == 0 && (players [0].BPoint >= 5f || players [0].PPoint >= 12f)) {
-			int summaryalPoint = calcDraftPlayerScore (players[0]);
+			int summaryPoint = calcDraftPlayerScore (players[0]);
 
 			// サマリでいいやつだったら6割の確率で
-			if(summaryalPoint >= 720 && UnityEngine.Random.Range(0, 10) < 6)
+			if(summaryPoint >= 720 && UnityEngine.Random.Range(0, 10) < 6)
 				players [0].Draft = 7;
 			// サマリが微妙だったらとりあえず育成で
-			else if(summaryalPoint < 720 && UnityEngine.Random.Range(0, 10) < 5)
+			else if(summaryPoint < 720 && UnityEngine.Random.Range(0, 10) < 5)
 				players [0].Draft = 7;
 		}
 	}
@@ -548,17 +547,17 @@ public class TeamData : MonoBehaviour {
 
 		rookie.Year = (Main._team.Year - 1);
 		rookie.State = 0;
-		rookie.Hand = UnityEngine.Random.Range (0, 10) > 0 ? 0 : 1;
-		rookie.Bat = UnityEngine.Random.Range (0, 10) > 5 ? 0 : 1;
+		rookie.Hand = UnityEngine.Random.Range (0, 10) > 0 ? GameSimulater.HAND.Right : GameSimulater.HAND.Left;
+		rookie.Bat = UnityEngine.Random.Range (0, 10) > 5 ? GameSimulater.HAND.Right : GameSimulater.HAND.Left;
 		if (UnityEngine.Random.Range (0, 100) < 3)
-			rookie.Bat = 2;
+			rookie.Bat = GameSimulater.HAND.Both;
 
 		rookie.Posistion = scoutFlg ? 0 : pos;
 		rookie.Sequence = seq;
 		rookie.Utility = getUtility (pos, nextPitcherflg);
 
 		if((getIntDigit(rookie.Utility, 2) >= 1 && getIntDigit(rookie.Utility, 2) != 3) || getIntDigit(rookie.Utility, 3) == 1) {
-			rookie.Hand = 0;
+			rookie.Hand = GameSimulater.HAND.Right;
 		}
 
 		rookie.Personality = rank == -1 ? 5 : getType ();
@@ -696,15 +695,15 @@ public class TeamData : MonoBehaviour {
 
 		player.Year = (int)Main._year.Value - getEnemyYear (no, summerFlg);
 		player.State = 0;
-		player.Hand = UnityEngine.Random.Range (0, 10) > 0 ? 0 : 1;
-		player.Bat = UnityEngine.Random.Range (0, 10) > 5 ? 0 : 1;
+		player.Hand = UnityEngine.Random.Range (0, 10) > 0 ? GameSimulater.HAND.Right : GameSimulater.HAND.Left;
+		player.Bat = UnityEngine.Random.Range (0, 10) > 5 ? GameSimulater.HAND.Right : GameSimulater.HAND.Left;
 		if (UnityEngine.Random.Range (0, 100) < 3)
-			player.Bat = 2;
+			player.Bat = GameSimulater.HAND.Both;
 
 		player.Utility = getUtility (pos);
 
 		if((getIntDigit(player.Utility, 2) >= 1 && getIntDigit(player.Utility, 2) != 3) || getIntDigit(player.Utility, 3) == 1) {
-			player.Hand = 0;
+			player.Hand = GameSimulater.HAND.Right;
 		}
 
 		player.Sequence = no + 1;
@@ -1459,8 +1458,7 @@ public class TeamData : MonoBehaviour {
 	/// <returns>速度変換</returns>
 	/// <param name="status">制球などのステータス</param>
 	public static float convertToSpeed(float status) {
-		float n = (status + 188) / 1.8f;
-		return n;
+		return (status + 188) / 1.8f;
 	}
 
 	/// <summary>
@@ -1600,7 +1598,7 @@ public class TeamData : MonoBehaviour {
 
 	public static Team proTeam2Team(ProTeam pro) {
 		
-		Team team = new Team (new Team {
+		return new Team (new Team {
 			TeamID = pro.TeamID,
 			TeamName = pro.TeamName,
 			ShortName = pro.ShortName,
@@ -1634,8 +1632,6 @@ public class TeamData : MonoBehaviour {
 			ScoutNum = 0,
 			TopBot = pro.TopBot
 		});
-
-		return team;
 	}
 	
 	public static void initProTeam() {
@@ -1644,7 +1640,7 @@ public class TeamData : MonoBehaviour {
 		Main._proTeam.TeamRank = 2;
 		Main._proTeam.ColorType = Main._team.ColorType;
 		Main._proTeam.ProPlayers = new List<Player>();
-		Main._proTeam.TopBot = 0;
+		Main._proTeam.TopBot = TopBot.Top;
 		Main._proTeam.DailyPoint = 0;
 		Main._proTeam.DailyWin = 0;
 		Main._proTeam.DailyLose = 0;
@@ -1658,11 +1654,11 @@ public class TeamData : MonoBehaviour {
 	// 日やイベント用の敵チーム情報取得(ProTeam)
 	public static int getDailyTeamIndex(int level) {
 		
-		if (level == 1) {
+		if (level == (int)EVersusLevelFlg.Easy) {
 			return 3;
-		} else if (level == 2) {
+		} else if (level == (int)EVersusLevelFlg.Normal) {
 			return 7;
-		} else if (level == 3) {
+		} else if (level == (int)EVersusLevelFlg.Hard) {
 			return 8;
 		} 
 		
