@@ -417,7 +417,7 @@ public class GameSimulater : MonoBehaviour {
                 // 内野フライ
                 if (ballDirection <= 6 && outCount <= 1) {
                     if (gameLog.Runner.Count == 3 ||
-                        (gameLog.Runner.Count == 2 && gameLog.Runner[1].Bag == 2 && gameLog.Runner[0].Bag == 1)) {
+                        (gameLog.Runner.Count == 2 && gameLog.Runner[1].Bag == RUNNER.Second && gameLog.Runner[0].Bag == RUNNER.First)) {
                         infieldFly(ballDirection, outCount, batter);
                         return gameLog;
                     }
@@ -460,7 +460,7 @@ public class GameSimulater : MonoBehaviour {
             return range[Random.Range(0, range.Count)];
         }
         int bh = isBothBatter(pitcherHand, batter.Bat);
-        if (bh == 0) {
+        if (bh == HAND.Right) {
             range.Add(range[0]);
         } else {
             range.Add(range[range.Count - 1]);
@@ -540,7 +540,7 @@ public class GameSimulater : MonoBehaviour {
     }
 
     private static bool isNeedThrow(int ballDirection, List<Runner> runner, int outCount) {
-        if (runner.Count == 2 && runner[0].Bag == 1 && runner[1].Bag == 2) {
+        if (runner.Count == 2 && runner[0].Bag == RUNNER.First && runner[1].Bag == RUNNER.Second) {
             if ((ballDirection == 5 || ballDirection == 3) && Random.Range(0, 10) < 4)
                 return false;
         } else if (runner.Count == 3) {
@@ -803,7 +803,7 @@ public class GameSimulater : MonoBehaviour {
                 bool nice = isNiceRun(runner[0], ballDirection, coop, outCount);
                 switch (runner[0].Bag) {
                     case 1:
-                        if (hitType == 2) {
+                        if (hitType == HIT.DOUBLE) {
                             if (nice) {
                                 rbi++;
                                 runner[0].Bag = RUNNER.Second;
@@ -818,7 +818,7 @@ public class GameSimulater : MonoBehaviour {
                         }
                         break;
                     case 2:
-                        if (hitType == 2) {
+                        if (hitType == HIT.DOUBLE) {
                             rbi++;
                             runner[0].Status = batter;
                         } else if (nice || Random.Range(0, 10) < 3) {
@@ -832,7 +832,7 @@ public class GameSimulater : MonoBehaviour {
                         break;
                     case 3:
                         rbi++;
-                        runner[0].Bag = hitType == 2 ? RUNNER.Second : RUNNER.First;
+                        runner[0].Bag = hitType == HIT.DOUBLE ? RUNNER.Second : RUNNER.First;
                         runner[0].Status = batter;
                         break;
                 }
@@ -841,7 +841,7 @@ public class GameSimulater : MonoBehaviour {
                 bool niceFirst = isNiceRun(runner[0], ballDirection, coop, outCount);
                 switch (runner[0].Bag * 10 + runner[1].Bag) {
                     case 12:
-                        if (hitType == 2) {
+                        if (hitType == HIT.DOUBLE) {
                             rbi++;
                             runner.RemoveAt(1);
                             if (niceFirst) {
@@ -865,7 +865,7 @@ public class GameSimulater : MonoBehaviour {
                         }
                         break;
                     case 13:
-                        if (hitType == 2) {
+                        if (hitType == HIT.DOUBLE) {
                             rbi++;
                             runner.RemoveAt(1);
                             if (niceFirst) {
@@ -884,7 +884,7 @@ public class GameSimulater : MonoBehaviour {
                         }
                         break;
                     case 23:
-                        if (hitType == 2) {
+                        if (hitType == HIT.DOUBLE) {
                             rbi += 2;
                             runner.RemoveAt(1);
                             runner[0].Status = batter;
@@ -908,7 +908,7 @@ public class GameSimulater : MonoBehaviour {
                 bool niceFirst = isNiceRun(runner[0], ballDirection, coop, outCount);
                 rbi++;
                 runner.RemoveAt(2);
-                if (hitType == 2) {
+                if (hitType == HIT.DOUBLE) {
                     rbi++;
                     runner.RemoveAt(1);
                     if (niceFirst) {
@@ -932,7 +932,7 @@ public class GameSimulater : MonoBehaviour {
                     }
                 }
             } else {
-                if (hitType == 2)
+                if (hitType == HIT.DOUBLE)
                     runner.Add(new Runner(RUNNER.Second, batter));
                 else
                     runner.Add(new Runner(RUNNER.First, batter));
@@ -1066,8 +1066,8 @@ public class GameSimulater : MonoBehaviour {
                 foreach (Runner tmp2 in runner) {
                     tmp2.Bag += 1;
                 }
-                tmp += runner.Count(r => r.Bag > 3);
-                runner.RemoveAll(r => r.Bag > 3);
+                tmp += runner.Count(r => r.Bag > RUNNER.Third);
+                runner.RemoveAll(r => r.Bag > RUNNER.Third);
                 runner.Insert(0, new Runner(RUNNER.First, batter));
             } else if (runner.Count == 1) {
                 switch (runner[0].Bag) {
@@ -1121,8 +1121,8 @@ public class GameSimulater : MonoBehaviour {
             foreach (Runner tmp2 in runner) {
                 tmp2.Bag += defensePosition >= 7 ? RUNNER.Third : RUNNER.Second;
             }
-            tmp += runner.Count(r => r.Bag > 3);
-            runner.RemoveAll(r => r.Bag > 3);
+            tmp += runner.Count(r => r.Bag > RUNNER.Third);
+            runner.RemoveAll(r => r.Bag > RUNNER.Third);
             if (defensePosition >= 7)
                 runner.Insert(0, new Runner(RUNNER.Second, batter));
             else

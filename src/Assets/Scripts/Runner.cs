@@ -30,6 +30,6 @@ public class Runner {
 	}
 
 	public object Clone() {
-		return (Runner)this.MemberwiseClone();
+		return this.MemberwiseClone();
 	}
 }

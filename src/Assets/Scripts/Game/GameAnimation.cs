@@ -84,7 +84,7 @@ public class GameAnimation: MonoBehaviour
         _gameSpeed = gameSpeed < 2 ? 1 : 2;
         playerAnim[1].SetTrigger("onStartPitch");
         playerAnim[1].speed = _gameSpeed;
-        if (pitcherHand == 0)
+        if (pitcherHand == GameSimulater.HAND.Right)
         {
             ball.transform.localPosition = new Vector3(0.38f, 1.337f, 2.36f);
         }
