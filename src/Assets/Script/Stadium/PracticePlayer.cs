@@ -76,7 +76,7 @@ public class PracticePlayer : MonoBehaviour {
         if (type == 4) {
             ball.SetActive (true);
             ballRigidbody.velocity = Vector3.zero;
-            int r = (int) Random.Range (0, 7);
+            int r = Random.Range (0, 7);
             ball.name = defense[r].name;
             if (r > 3) {
                 ballShoot.Shoot (defense[r].gameObject.transform.position,1.5f,ball,ballRigidbody);

@@ -711,9 +711,9 @@ public class Order : MonoBehaviour
             }
         }
 
-        var shot = dragOrder.Sequence;
+        var tmpSeq = dragOrder.Sequence;
         dragOrder.Sequence = dropOrder.Sequence;
-        dropOrder.Sequence = shot;
+        dropOrder.Sequence = tmpSeq;
 
         Debug.Log(dragOrder.Name + "打順" + dragOrder.Sequence);
         Debug.Log(dropOrder.Name + "打順" + dropOrder.Sequence);
@@ -757,9 +757,9 @@ public class Order : MonoBehaviour
         }
         if (dragPlayer.Sequence <= 9 && dropPlayer.Sequence <= 9)
         {
-            Text shot = memberPos[dragPlayer.Sequence - 1];
+            Text tmpPosTxt = memberPos[dragPlayer.Sequence - 1];
             memberPos[dragPlayer.Sequence - 1] = memberPos[dropPlayer.Sequence - 1];
-            memberPos[dropPlayer.Sequence - 1] = shot;
+            memberPos[dropPlayer.Sequence - 1] = tmpPosTxt;
         }
 
 
