@@ -301,7 +301,7 @@ public class Versus : MonoBehaviour
         main.tap_Versus();
     }
 
-    private string setName(int index)
+    private string getTeamName(int index)
     {
         if (changePlayerLog[index] != null && changePlayerLog[index].TeamName != string.Empty)
         {
@@ -317,45 +317,45 @@ public class Versus : MonoBehaviour
         List<string> names = new List<string>();
         names.Add(Main._proTeam.TeamName);       //1回戦
         names.Add(changePlayerLog[0].TeamName);  //1回戦
-        if (Main._week.Value == EWeek.Monday || Main._week.Value == EWeek.Wednesday)
+        if (Main._week.Value == EWeek.First || Main._week.Value == EWeek.Third)
         {
             names.Add(changePlayerLog[1].TeamName); //1回戦
-            names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel)-1)); //2回戦
+            names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel)-1)); //2回戦
         }
         else
         {
-            names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 1)); //2回戦
+            names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 1)); //2回戦
             names.Add(changePlayerLog[1].TeamName); //1回戦
         }
 
         if (Main._proTeam.DailyLevel >= (int)EVersusLevelFlg.Normal)
         {
-            if (Main._week.Value == EWeek.Friday)
+            if (Main._week.Value == EWeek.Fourth)
             {
                 names.Add(changePlayerLog[2].TeamName);  //1回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
             }
-            else if (Main._week.Value == EWeek.Tuesday)
+            else if (Main._week.Value == EWeek.Second)
             {
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
                 names.Add(changePlayerLog[2].TeamName);  //1回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
             }
-            else if (Main._week.Value == EWeek.Wednesday)
+            else if (Main._week.Value == EWeek.Third)
             {
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
                 names.Add(changePlayerLog[2].TeamName);  //1回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
             }
             else
             {
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
-                names.Add(setName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 2));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 3));  //2回戦
+                names.Add(getTeamName(TeamData.getDailyTeamIndex(Main._proTeam.DailyLevel) - 4));  //2回戦
                 names.Add(changePlayerLog[2].TeamName);  //1回戦
             }
 
@@ -413,7 +413,7 @@ public class Versus : MonoBehaviour
                 myLine[i].color = Color.red;
             }
         }
-        if (Main._week.Value == EWeek.Monday || Main._week.Value == EWeek.Wednesday)
+        if (Main._week.Value == EWeek.First || Main._week.Value == EWeek.Third)
         {
             for (int i = 0; i < vs2Line1.Length; i++)
             {
@@ -459,7 +459,7 @@ public class Versus : MonoBehaviour
             bblock.SetActive(true);
             bblock.transform.localPosition = new Vector3(148.2f, -2, 0);
             bblock.transform.localScale = Vector3.one;
-            if (Main._week.Value == EWeek.Friday)
+            if (Main._week.Value == EWeek.Fourth)
             {
                 for (int i = 0; i < vs3Line1.Length; i++)
                 {
@@ -489,7 +489,7 @@ public class Versus : MonoBehaviour
                     }
                 }
             }
-            else if (Main._week.Value == EWeek.Tuesday)
+            else if (Main._week.Value == EWeek.Second)
             {
                 for (int i = 0; i < vs3Line2.Length; i++)
                 {
@@ -519,7 +519,7 @@ public class Versus : MonoBehaviour
                     }
                 }
             }
-            else if (Main._week.Value == EWeek.Wednesday)
+            else if (Main._week.Value == EWeek.Third)
             {
                 for (int i = 0; i < vs3Line3.Length; i++)
                 {
@@ -549,7 +549,7 @@ public class Versus : MonoBehaviour
                     }
                 }
             }
-            else if (Main._week.Value == EWeek.Monday)
+            else if (Main._week.Value == EWeek.First)
             {
                 for (int i = 0; i < vs3Line4.Length; i++)
                 {
