@@ -9,8 +9,8 @@ public class GroundStateText : MonoBehaviour
     public void setGroundState()
     {
         groundStateTxt.text = Main._team.GroundState.ToString();
-        var maxAmp = 90f + (float)Main._groundLevel.Value * 10;
-        groundStateImg.fillAmount = Main._team.GroundState / maxAmp;
+        var maxGroundState = 90f + (float)Main._groundLevel.Value * 10;
+        groundStateImg.fillAmount = Main._team.GroundState / maxGroundState;
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_maoudamashii_system46");
     }
 }
