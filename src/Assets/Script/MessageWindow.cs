@@ -19,7 +19,7 @@ public class MessageWindow : MonoBehaviour
 
 	public void showMessaga(Transform root, List<Message> messages, UnityEngine.Events.UnityAction callback)
 	{
-		GameObject go = Instantiate(this.gameObject, root) as GameObject;
+		Instantiate(this.gameObject, root);
 		_messages = messages;
 		_callBack = callback;
 	}
@@ -27,7 +27,7 @@ public class MessageWindow : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		this.messageTxt = Instantiate(this.message, this.contens.transform) as Text;
+		this.messageTxt = Instantiate(this.message, this.contens.transform);
 		this.messageTxt.text = string.Empty;
 		this.messageTxt.DOText(_messages[this.currentMessageIndex].message, 0.2F, true, ScrambleMode.None);
 		if (_messages[this.currentMessageIndex].messageColor == 1)
@@ -65,7 +65,7 @@ public class MessageWindow : MonoBehaviour
 		}
 		else
 		{
-			this.messageTxt = Instantiate(this.message, this.contens.transform) as Text;
+			this.messageTxt = Instantiate(this.message, this.contens.transform);
 			if (_messages[this.currentMessageIndex] == null)
 			{
 				tap_Message();

@@ -129,20 +129,20 @@ public class ScrollView : MonoBehaviour {
 		} else if (sortType == 1) {
 			
 			Main._team.Players.Sort ((Player a, Player b) => {
-				return  sortFlg == 0 ? (int)(b.Year - a.Year): (int)(a.Year - b.Year);
+				return  sortFlg == 0 ? b.Year - a.Year: a.Year - b.Year;
 			});
 
 
 		} else if (sortType == 2) {
 			
 			Main._team.Players.Sort ((Player a, Player b) => {
-				return  sortFlg == 0 ? (int)(b.Utility - a.Utility): (int)(a.Utility - b.Utility);
+				return  sortFlg == 0 ? b.Utility - a.Utility: a.Utility - b.Utility;
 			});
 
 	} else if (sortType == 3) {
 			
 			Main._team.Players.Sort ((Player a, Player b) => {
-				return  sortFlg == 0 ? (int)(a.Group - b.Group): (int)(b.Group - a.Group);
+				return  sortFlg == 0 ? a.Group - b.Group: b.Group - a.Group;
 			});
 
 		} else if (sortType == 4) {
@@ -154,7 +154,7 @@ public class ScrollView : MonoBehaviour {
 		} else if (sortType == 5) {
 			
 			Main._team.Players.Sort ((Player a, Player b) => {
-				return  sortFlg == 0 ? (int)(a.Personality - b.Personality): (int)(b.Personality - a.Personality);
+				return  sortFlg == 0 ? a.Personality - b.Personality: b.Personality - a.Personality;
 			});
 
 		} else if (sortType == 6) {
@@ -172,7 +172,7 @@ public class ScrollView : MonoBehaviour {
 		} else if (sortType == 8) {
 			
 			Main._team.Players.Sort ((Player a, Player b) => {
-				return  sortFlg == 0 ? (int)(TeamData.calcDraftPlayerScore(a) - TeamData.calcDraftPlayerScore(b)): (int)(TeamData.calcDraftPlayerScore(b) - TeamData.calcDraftPlayerScore(a));
+				return  sortFlg == 0 ? TeamData.calcDraftPlayerScore(a) - TeamData.calcDraftPlayerScore(b): TeamData.calcDraftPlayerScore(b) - TeamData.calcDraftPlayerScore(a);
 			});
 
 		}
