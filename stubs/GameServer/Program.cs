@@ -113,7 +113,7 @@ public static class Program {
 		return answer;
 	}
 
-	// 時刻（NICT の JSON）：Main.GetTime が hogehogehoge.st として読む
+	// 時刻（NICT の JSON）：Main.GetTime が NictTime.st として読む
 	static string getTime(NameValueCollection form) {
 		double st = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0;
 		return "{\"st\":" + st.ToString("0.000", CultureInfo.InvariantCulture) + "}";

@@ -802,7 +802,7 @@ public class Main : MonoBehaviour
         yield return www;
         if (www.error == null) {
             //Unixtimeで表示
-            var jsonTimeData = JsonUtility.FromJson<hogehogehoge>(www.text);
+            var jsonTimeData = JsonUtility.FromJson<NictTime>(www.text);
             //unixTimeを日本時間に変換
             var nictTime = UnixTimeToDateTime(jsonTimeData.st);
             //NICT標準時刻（0mの時点）とPCの時刻の差を取得

@@ -2,7 +2,7 @@ using System;
 
 // 時刻サーバー（NICT /cgi-bin/json）の答え
 [Serializable]
-public class hogehogehoge {
+public class NictTime {
 	// UNIX時間（秒）
 	public double st;
 }
