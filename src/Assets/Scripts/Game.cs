@@ -590,7 +590,7 @@ public class Game : MonoBehaviour
 			}
             PlayerPrefs.DeleteKey("topBot");
 		}
-        else if (Main._team.TopBot == 0)
+        else if (Main._team.TopBot == TopBot.Undecided)
         {
             if (UnityEngine.Random.Range(0, 2) > 0)
             {
@@ -2536,7 +2536,7 @@ public class Game : MonoBehaviour
 			changePlayerLog.Clear();
 			SaveData.Remove("changePlayerLog");
 		}
-		Main._team.TopBot = 0;
+		Main._team.TopBot = TopBot.Undecided;
         PlayerPrefs.DeleteKey("topbot");
         PlayerPrefs.Save();
     }
@@ -2707,7 +2707,7 @@ public class Game : MonoBehaviour
 			changePlayerLog.RemoveAll(t => t.TopBot >= 0);
 			SaveData.SetList<Team>("versusPlayerLog", changePlayerLog);
 		}
-		Main._team.TopBot = 0;
+		Main._team.TopBot = TopBot.Undecided;
         PlayerPrefs.DeleteKey("topbot");
         Main._itemData.GameReset = 1;
         if (!Versus.versusFlg)

@@ -583,7 +583,7 @@ public class Main : MonoBehaviour
                 _team.RetirePlayers.Clear();
                 _team.ProPlayers.Clear();
                 _team.ScoutNum = 0;
-                _team.TopBot = TopBot.Top;
+                _team.TopBot = TopBot.Undecided;
 
                 for (int i = 0; i < 24; i++) {
                     int year;

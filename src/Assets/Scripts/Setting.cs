@@ -253,7 +253,7 @@ public class Setting : MonoBehaviour {
         SaveData.Remove("changePlayerLog");
 
         // リーグ戦の情報をクリア
-        Main._team.TopBot = TopBot.Top; PlayerPrefs.DeleteKey("topbot");
+        Main._team.TopBot = TopBot.Undecided; PlayerPrefs.DeleteKey("topbot");
         Main._proTeam.DailyWin = 0;
         Main._proTeam.DailyLevel = 0;
         Main._proTeam.DailyClear = 0;

@@ -1640,7 +1640,7 @@ public class TeamData : MonoBehaviour {
 		Main._proTeam.TeamRank = 2;
 		Main._proTeam.ColorType = Main._team.ColorType;
 		Main._proTeam.ProPlayers = new List<Player>();
-		Main._proTeam.TopBot = TopBot.Top;
+		Main._proTeam.TopBot = TopBot.Undecided;
 		Main._proTeam.DailyPoint = 0;
 		Main._proTeam.DailyWin = 0;
 		Main._proTeam.DailyLose = 0;

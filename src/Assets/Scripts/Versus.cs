@@ -278,7 +278,7 @@ public class Versus : MonoBehaviour
         SaveData.SetClass<ProTeam>("proTeam", Main._proTeam);
         SaveData.Remove("versusGameLog");
         SaveData.Remove("versusPlayerLog");
-        Main._team.TopBot = TopBot.Top;
+        Main._team.TopBot = TopBot.Undecided;
         PlayerPrefs.DeleteKey("topbot");
         SaveData.Save();
         closeDailyCharenge();
@@ -294,7 +294,7 @@ public class Versus : MonoBehaviour
         Main._proTeam.DailyCount = Mathf.Clamp(Main._proTeam.DailyCount - 1, 0, Main._proTeam.DailyCount);
         SaveData.Remove("versusGameLog");
         SaveData.Remove("versusPlayerLog");
-        Main._team.TopBot = TopBot.Top;
+        Main._team.TopBot = TopBot.Undecided;
         PlayerPrefs.DeleteKey("topbot");
         SaveData.SetClass<ProTeam>("proTeam", Main._proTeam);
         SaveData.Save();
