@@ -50,6 +50,6 @@ public class Event {
 	}
 
 	public object Clone() {
-		return (Event)this.MemberwiseClone();
+		return this.MemberwiseClone();
 	}
 }

@@ -48,6 +48,6 @@ public class Item {
 	}
 
 	public object Clone() {
-		return (Item)this.MemberwiseClone();
+		return this.MemberwiseClone();
 	}
 }

@@ -29,6 +29,6 @@ public class Mission {
 	}
 
 	public object Clone() {
-		return (Mission)this.MemberwiseClone();
+		return this.MemberwiseClone();
 	}
 }

@@ -67,6 +67,6 @@ public class Practice {
 	}
 
 	public object Clone() {
-		return (Practice)this.MemberwiseClone();
+		return this.MemberwiseClone();
 	}
 }
